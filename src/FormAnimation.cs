@@ -716,7 +716,7 @@ namespace SoundNovelLiner
 		{
 			int n = 0;
 			ProjectManager.ProjectCharacterElem body = project.character.characters[n];
-			ArrayList faces = body.parts[(int)ProjectManager.ProjectPartsType.FACE];
+			ArrayList faces = body.parts[(int)ProjectManager.ProjectCharacterPartID.FACE];
 			return faces.Count;
 		}
 
@@ -724,7 +724,7 @@ namespace SoundNovelLiner
 		{
 			int n = 0;
 			ProjectManager.ProjectCharacterElem body = project.character.characters[n];
-			ArrayList faces = body.parts[(int)ProjectManager.ProjectPartsType.FACE];
+			ArrayList faces = body.parts[(int)ProjectManager.ProjectCharacterPartID.FACE];
 			return ((ProjectManager.ProjectCharacterPart)faces[index]);
 		}
 		private int GetNamedPartIndex(string name)
@@ -1335,7 +1335,7 @@ public void UpdateControls()
 
 				int n = 0;
 				ProjectManager.ProjectCharacterElem body = project.character.characters[n];
-				ArrayList faces = body.parts[(int)ProjectManager.ProjectPartsType.FACE];
+				ArrayList faces = body.parts[(int)ProjectManager.ProjectCharacterPartID.FACE];
 				for (int i = 0; i < GetPartCount(); i++)
 				{
 					ProjectManager.ProjectCharacterPart part = GetPart(i);

@@ -165,7 +165,7 @@ namespace SoundNovelLiner
             if (audio == null)
                 return;
             // Playback is stopped and the media closed before the temporary file is deleted.
-            if (audio.MediaGetStatus() == MciAudioManager.STATUS_PLAY)
+            if (audio.MediaGetStatus() == AudioManager.Status.PLAY)
                 audio.MediaStop();
             if (audio.MediaIsPlayable())
                 audio.MediaClose();

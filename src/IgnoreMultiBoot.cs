@@ -32,7 +32,7 @@ namespace SoundNovelLiner
                 // The client channel takes no port name; it only connects to the port the first
                 // instance registered.
                 IpcChannel channel = new IpcChannel();
-                ChannelServices.RegisterChannel(channel, true);
+                ChannelServices.RegisterChannel(channel, false);
                 RemotingConfiguration.RegisterWellKnownClientType(
                     typeof(RemoteObject),
                     "ipc://IgnoreMultiBootIpcChannel/RemoteObject");
@@ -55,7 +55,7 @@ namespace SoundNovelLiner
                 // incoming calls.
                 server_provider.TypeFilterLevel = TypeFilterLevel.Low;
                 IpcChannel channel = new IpcChannel(channel_properties, null, server_provider);
-                ChannelServices.RegisterChannel(channel, true);
+                ChannelServices.RegisterChannel(channel, false);
 
                 // リモートオブジェクトを登録する
                 RemotingConfiguration.RegisterWellKnownServiceType(
@@ -65,6 +65,12 @@ namespace SoundNovelLiner
 
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
+                // ライセンス認証に失敗したら起動しない
+                if (new SettingManager().ActivationStart())
+                {
+                    mutex.ReleaseMutex();
+                    return;
+                }
                 Application.Run(new FormMain());
                 // Released only after the main form closes, so the mutex stays held for the whole
                 // run.

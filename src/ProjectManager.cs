@@ -2284,7 +2284,7 @@ namespace SoundNovelLiner{
 				using (FormProgress progress = new FormProgress(msg1, msg2, 9)) {
 					progress.SetProgress(0);
 
-					using (ZipFile zip = Ionic.Zip.ZipFile.Read(name, Encoding.GetEncoding("shift_jis"))) {
+					using (ZipFile zip = Ionic.Zip.ZipFile.Read(name, new ReadOptions { Encoding = Encoding.GetEncoding("shift_jis") })) {
 						MemoryStream ms_setting = new MemoryStream();
 						zip["setting.xml"].Extract(ms_setting);
 						progress.SetProgress(1);
