@@ -22,8 +22,9 @@
 // A line of a known kind with missing or bad numbers makes the whole file unreadable.
 // Parts of all kinds share one numbering, used by the Cabinet*Index and SetPlayControlChangeParts*
 // calls: bodies first, then hairs, faces and accessories, each in file order.
-// A file whose labels, face keys and pose keys make up its score; a score with face or pose keys
-// is a meta score. CabinetMergeScore gives a model the motion's score, replacing any earlier one.
+// A file's labels, face keys and pose keys make up its score; a score with face or pose keys is a
+// meta score. CabinetMergeScore gives a model the motion's score, replacing any earlier one, and
+// from then on the model answers the label, face key and pose key queries from it.
 // Names come back as Shift_JIS bytes without a trailing NUL.
 //
 // Part textures: Cabinet*Texture writes the part's name (Shift_JIS) into the texture table and
@@ -135,7 +136,6 @@ namespace MXViewManagerWrapper
 
 		private class Player
 		{
-			public IntPtr owner;
 			public Size load_size;
 			public int screen_mode = -1;
 			public Cabinet cabinet;
@@ -474,10 +474,10 @@ namespace MXViewManagerWrapper
 		//
 
 		// One player at a time, holding one character: the character arguments below are not used.
+		// The owner window is not needed either, as DrawHwnd is given the window to draw into.
 		public static void CreatePlayer(IntPtr owner)
 		{
 			player = new Player();
-			player.owner = owner;
 		}
 
 		public static void ReleasePlayer()
