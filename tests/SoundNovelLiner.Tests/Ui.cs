@@ -68,6 +68,12 @@ namespace SoundNovelLiner.Tests
 		/// <summary>Queues answers: a DialogResult for the next message box, a string[] of files for the next file dialog, null to cancel it.</summary>
 		public static void Answer(params object[] items)
 		{
+			// a lone string[] arrives as the params array itself
+			if (items == null || items is string[])
+			{
+				answers.Enqueue(items);
+				return;
+			}
 			foreach (object item in items)
 				answers.Enqueue(item);
 		}
@@ -136,6 +142,8 @@ namespace SoundNovelLiner.Tests
 						continue;
 					}
 					typeof(FileDialog).GetField("fileNames", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, files);
+					// closing the dialog's form otherwise counts as its cancel button
+					typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, true);
 					form.DialogResult = DialogResult.OK;
 				}
 			}
