@@ -489,7 +489,7 @@ namespace SoundNovelLiner{
 				string all_text = sr.ReadToEnd();
 				// Splits on both CR and LF and drops the empty pieces, so blank lines disappear
 				// and CRLF gives no empty entries.
-				char[] separators = System.Environment.NewLine.ToCharArray();
+				char[] separators = "\r\n".ToCharArray();
 				string[] lines_old = all_text.Split( separators, StringSplitOptions.RemoveEmptyEntries );
 
 				string[][] lines_new = new string[lines_old.Length][];

@@ -42,11 +42,11 @@ namespace SoundNovelLiner.Tests
 			{
 				FormMain main = Ui.NewMain();
 				Assert.Equal(6, Ui.Get<FlowLayoutPanel>(main, "PanelPageSelector").Controls.Count);
-				main.Bounds = new Rectangle(40, 30, 900, 700);
+				main.Bounds = new Rectangle(40, 30, 1010, 780);
 				Ui.Close(main);
 
 				FormMain again = Ui.NewMain();
-				Assert.Equal(new Rectangle(40, 30, 900, 700), again.Bounds);
+				Assert.Equal(new Rectangle(40, 30, 1010, 780), again.Bounds);
 				Ui.Close(again);
 			});
 		}
