@@ -369,10 +369,10 @@ namespace SoundNovelLiner {
 			this.Cursor = Cursors.WaitCursor;
 			ProjectManager new_project = new ProjectManager();
 			if(new_project.LoadProject(file_name, false)) {
-				ReplaceProject(new_project);
-				if(project.reading.is_edited) {
-					project.CreateReadingBorder(project.setting.space_border, project.setting.noise_border);
+				if(new_project.reading.is_edited) {
+					new_project.CreateReadingBorder(new_project.setting.space_border, new_project.setting.noise_border);
 				}
+				ReplaceProject(new_project);
 				setting.AddRecentProjectEntry(file_name);
 			}
 			else {

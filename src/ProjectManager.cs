@@ -935,7 +935,7 @@ namespace SoundNovelLiner{
 			dst.end_time = org.end_time;
 
 			subtitle.lines[pos-1] = dst;
-			subtitle.lines.Remove(org);
+			subtitle.lines.RemoveAt(pos);
 		}
 
 
