@@ -72,7 +72,9 @@ namespace SoundNovelLiner {
 
 			gr.Clear(Color.White);
 			gr.DrawImage(src, xoffset, yoffset, width, height);
-			dst.Save(name, System.Drawing.Imaging.ImageFormat.Bmp);
+			// Through a FileStream, as GDI+ under Mono takes the backslash path as one file name.
+			using (FileStream fs = new FileStream(name, FileMode.Create))
+				dst.Save(fs, System.Drawing.Imaging.ImageFormat.Bmp);
 		}
 
 		public FormExport(ProjectManager project) {

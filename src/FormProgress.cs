@@ -53,7 +53,7 @@ namespace SoundNovelLiner {
 			this.LabelMessage.Text = message;
 			this.ProgressBarMain.Maximum = maximum;
 			this.Show();
-			this.Refresh();
+			Repaint();
 		}
 
 		/// <summary>
@@ -61,7 +61,14 @@ namespace SoundNovelLiner {
 		/// </summary>
 		public void SetProgress(int value) {
 			this.ProgressBarMain.Value = value;
+			Repaint();
+		}
+
+		private void Repaint() {
 			this.Refresh();
+			foreach(Control control in this.Controls) {
+				control.Refresh();
+			}
 		}
 	}
 }
