@@ -12,12 +12,6 @@ namespace SoundNovelLiner.Tests
 {
 	public class PictureCameraPageTests
 	{
-		static T Page<T>(FormMain main, int index)
-		{
-			((ImageRadio)Ui.Get<FlowLayoutPanel>(main, "PanelPageSelector").Controls[index]).Checked = true;
-			return Ui.Get<T>(main, "page");
-		}
-
 		// A picture of the given size, written in the format its extension names.
 		static string Picture(string name, int width, int height)
 		{
@@ -28,13 +22,6 @@ namespace SoundNovelLiner.Tests
 			using (Bitmap bitmap = new Bitmap(width, height))
 				bitmap.Save(path, format);
 			return path;
-		}
-
-		// What the renderer stand-in draws from its state: the lines it writes into the stage.
-		static string Shown()
-		{
-			MethodInfo lines = typeof(MXView).GetMethod("BuildLines", BindingFlags.NonPublic | BindingFlags.Static);
-			return string.Join("\n", (List<string>)lines.Invoke(null, new object[] { true }));
 		}
 
 		static string Last()
@@ -48,13 +35,13 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormPicture page = Page<FormPicture>(main, 4);
+				FormPicture page = Ui.Page<FormPicture>(main, 4);
 				string title = Picture("title.png", 64, 48);
 				Ui.Answer(new[] { title });
 				Ui.Click(page, "ButtonTitle_Click");
 				Assert.Equal(title, Ui.Get<TextBox>(page, "TextBoxTitle").Text);
 				Assert.Equal(64, Ui.Get<PictureBox>(page, "PictureBoxTitle").Image.Width);
-				Assert.Contains("layer 1: picture 1 title 64x48 alpha 255", Shown());
+				Assert.Contains("layer 1: picture 1 title 64x48 alpha 255", Ui.Shown());
 
 				Ui.Answer(new[] { Picture("huge.bmp", 1100, 10) });
 				Ui.Click(page, "ButtonTitle_Click");
@@ -66,7 +53,7 @@ namespace SoundNovelLiner.Tests
 				Ui.Click(page, "ButtonTitle_Click");
 				Assert.Contains("推奨サイズは320x480です", Last());
 				Assert.Equal(large, Ui.Get<TextBox>(page, "TextBoxTitle").Text);
-				Assert.Contains("layer 1: picture 1 large 10x600 alpha 255", Shown());
+				Assert.Contains("layer 1: picture 1 large 10x600 alpha 255", Ui.Shown());
 				Ui.Close(main);
 			});
 		}
@@ -77,14 +64,14 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormPicture page = Page<FormPicture>(main, 4);
+				FormPicture page = Ui.Page<FormPicture>(main, 4);
 				string bg = Picture("bg.bmp", 32, 40);
 				Ui.Answer(new[] { bg });
 				Ui.Click(page, "ButtonBg_Click");
 				Assert.Equal(bg, Ui.Get<TextBox>(page, "TextBoxBg").Text);
 				Assert.Equal(40, Ui.Get<PictureBox>(page, "PictureBoxBg").Image.Height);
-				Assert.Contains("layer 0: picture 2 bg 32x40 alpha 255", Shown());
-				Assert.Contains("layer 1: hidden", Shown());
+				Assert.Contains("layer 0: picture 2 bg 32x40 alpha 255", Ui.Shown());
+				Assert.Contains("layer 1: hidden", Ui.Shown());
 				Ui.Close(main);
 			});
 		}
@@ -95,15 +82,15 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormPicture page = Page<FormPicture>(main, 4);
+				FormPicture page = Ui.Page<FormPicture>(main, 4);
 				Ui.Answer(new[] { Picture("t.png", 20, 30) }, new[] { Picture("b.png", 30, 20) });
 				Ui.Click(page, "ButtonTitle_Click");
 				Ui.Click(page, "ButtonBg_Click");
 				Ui.Click(page, "ButtonTitlePreview_Click");
-				Assert.Contains("layer 1: picture 1 t 20x30 alpha 255", Shown());
+				Assert.Contains("layer 1: picture 1 t 20x30 alpha 255", Ui.Shown());
 				Ui.Click(page, "ButtonBgPreview_Click");
-				Assert.Contains("layer 0: picture 2 b 30x20 alpha 255", Shown());
-				Assert.Contains("layer 1: hidden", Shown());
+				Assert.Contains("layer 0: picture 2 b 30x20 alpha 255", Ui.Shown());
+				Assert.Contains("layer 1: hidden", Ui.Shown());
 				Ui.Close(main);
 			});
 		}
@@ -114,20 +101,20 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormPicture page = Page<FormPicture>(main, 4);
+				FormPicture page = Ui.Page<FormPicture>(main, 4);
 				ProjectManager project = main.project;
 				Ui.Answer(new[] { Picture("p1.png", 8, 8), Picture("p2.bmp", 9, 9), Picture("p3.jpg", 10, 10), Picture("p4.png", 11, 11) });
 				Ui.Click(page, "ButtonAddPicture_Click");
 				ListView list = Ui.Get<ListView>(page, "ListViewPicture");
 				Assert.Equal(4, list.Items.Count);
 				Assert.Equal("p3.jpg", list.Items[2].Text);
-				Assert.Contains("layer 0: picture 3 p1 8x8 alpha 255", Shown());
+				Assert.Contains("layer 0: picture 3 p1 8x8 alpha 255", Ui.Shown());
 
 				list.SelectedItems.Clear();
 				list.Items[2].Selected = true;
 				Ui.Click(page, "ListBoxPicture_SelectedIndexChanged");
 				Assert.Equal(10, Ui.Get<PictureBox>(page, "PictureBoxPicture").Image.Width);
-				Assert.Contains("layer 0: picture 5 p3 10x10 alpha 255", Shown());
+				Assert.Contains("layer 0: picture 5 p3 10x10 alpha 255", Ui.Shown());
 
 				// subtitle entries show pictures 0..3 (the first, -1, shows none)
 				for (int i = 0; i < 4; i++)
@@ -157,7 +144,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormPicture page = Page<FormPicture>(main, 4);
+				FormPicture page = Ui.Page<FormPicture>(main, 4);
 				string[] files = new string[20];
 				for (int i = 0; i < files.Length; i++)
 					files[i] = Picture("n" + i + ".png", 4, 4);
@@ -213,7 +200,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = MainWithCharacter();
-				FormCamera page = Page<FormCamera>(main, 1);
+				FormCamera page = Ui.Page<FormCamera>(main, 1);
 				ProjectManager project = main.project;
 				TrackBar rot = Ui.Get<TrackBar>(page, "TrackBarRotCharacter");
 				Assert.True(rot.Enabled);
@@ -233,8 +220,8 @@ namespace SoundNovelLiner.Tests
 				Ui.Call(page, "PanelStage_MouseUp", null, to);
 				Assert.Equal(85f, project.character.characters[0].rotation.y);
 				Assert.Equal("85.0000", Ui.Get<TextBox>(page, "TextBoxRotCharacter").Text);
-				Assert.Contains("track 0: rot x 0 y 85", Shown());
-				Assert.Contains("track 4: rot x 0 y 0, pos y 120.5 z -300", Shown());
+				Assert.Contains("track 0: rot x 0 y 85", Ui.Shown());
+				Assert.Contains("track 4: rot x 0 y 0, pos y 120.5 z -300", Ui.Shown());
 
 				string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".ycproj");
 				Ui.Answer(new[] { file }, new[] { file });
@@ -247,7 +234,7 @@ namespace SoundNovelLiner.Tests
 				Assert.Equal(85f, project.character.characters[0].rotation.y);
 				Assert.Equal(new[] { 120.5f, -300f }, new[] { project.setting.camera.position.y, project.setting.camera.position.z });
 				Assert.Equal("300.0000", Ui.Get<TextBox>(page, "TextBoxZoomCamera").Text);
-				Assert.Contains("track 4: rot x 0 y 0, pos y 120.5 z -300", Shown());
+				Assert.Contains("track 4: rot x 0 y 0, pos y 120.5 z -300", Ui.Shown());
 				Ui.Close(main);
 			});
 		}
@@ -258,7 +245,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormCamera page = Page<FormCamera>(main, 1);
+				FormCamera page = Ui.Page<FormCamera>(main, 1);
 				foreach (string name in new[] { "TrackBarRotCharacter", "TextBoxRotCharacter", "TrackBarHeightCamera", "TextBoxHeightCamera", "TrackBarZoomCamera", "TextBoxZoomCamera" })
 					Assert.False(Ui.Get<Control>(page, name).Enabled, name);
 				Assert.False(main.project.is_edited);
@@ -272,7 +259,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = MainWithCharacter();
-				FormCamera page = Page<FormCamera>(main, 1);
+				FormCamera page = Ui.Page<FormCamera>(main, 1);
 				ProjectManager project = main.project;
 				TextBox rot = Ui.Get<TextBox>(page, "TextBoxRotCharacter");
 				Func<string, float> rot_text = text => { rot.Text = text; Ui.Call(page, "TextBoxRotCharacter_Leave", rot, null); return project.character.characters[0].rotation.y; };

@@ -8,25 +8,13 @@ namespace SoundNovelLiner.Tests
 {
 	public class SettingPageTests
 	{
-		static FormSetting ShowSettingPage(FormMain main)
-		{
-			((ImageRadio)Ui.Get<FlowLayoutPanel>(main, "PanelPageSelector").Controls[5]).Checked = true;
-			return Ui.Get<FormSetting>(main, "page");
-		}
-
-		static string Shown()
-		{
-			MethodInfo lines = typeof(MXViewManagerWrapper.MXView).GetMethod("BuildLines", BindingFlags.NonPublic | BindingFlags.Static);
-			return string.Join("\n", (System.Collections.Generic.List<string>)lines.Invoke(null, new object[] { true }));
-		}
-
 		[Fact]
 		public void TitleCreatorAndVersionComeBackAfterSaveAndReopen()
 		{
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormSetting page = ShowSettingPage(main);
+				FormSetting page = Ui.Page<FormSetting>(main, 5);
 				Assert.False(main.project.is_edited);
 				Ui.Get<TextBox>(page, "TextBoxTitle").Text = "雨上がり";
 				Ui.Get<TextBox>(page, "TextBoxCreator").Text = "作者";
@@ -42,7 +30,7 @@ namespace SoundNovelLiner.Tests
 				main = Ui.NewMain();
 				Ui.Answer(new[] { path });
 				Ui.Click(main, "MenuItemOpen_Click");
-				page = ShowSettingPage(main);
+				page = Ui.Page<FormSetting>(main, 5);
 				Assert.Equal("雨上がり", Ui.Get<TextBox>(page, "TextBoxTitle").Text);
 				Assert.Equal("作者", Ui.Get<TextBox>(page, "TextBoxCreator").Text);
 				Assert.Equal("2.0", Ui.Get<TextBox>(page, "TextBoxVersion").Text);
@@ -57,14 +45,14 @@ namespace SoundNovelLiner.Tests
 			{
 				FormMain main = Ui.NewMain();
 				main.project.LoadCharacter(Path.Combine(Ui.data, "character.ccr"), ProjectManager.ProjectCharacterID.ONE);
-				((ImageRadio)Ui.Get<FlowLayoutPanel>(main, "PanelPageSelector").Controls[4]).Checked = true;
-				Assert.Contains("320x480", Shown());
+				Ui.Page<FormPicture>(main, 4);
+				Assert.Contains("320x480", Ui.Shown());
 
-				Ui.Get<RadioButton>(ShowSettingPage(main), "RadioButtonW384").Checked = true;
+				Ui.Get<RadioButton>(Ui.Page<FormSetting>(main, 5), "RadioButtonW384").Checked = true;
 				Assert.Equal(ProjectManager.ProjectScreenModeID.W384xH512, main.project.screen_mode.mode_id);
 				Assert.False(main.project.is_drawable);
-				((ImageRadio)Ui.Get<FlowLayoutPanel>(main, "PanelPageSelector").Controls[0]).Checked = true;
-				Assert.Contains("384x512", Shown());
+				Ui.Page<FormCharacter>(main, 0);
+				Assert.Contains("384x512", Ui.Shown());
 				Ui.Close(main);
 			});
 		}
@@ -83,7 +71,7 @@ namespace SoundNovelLiner.Tests
 				Assert.Contains(Ui.messages, m => m.Contains("ノイズとして扱う空白時間"));
 
 				Ui.messages.Clear();
-				FormSetting page = ShowSettingPage(main);
+				FormSetting page = Ui.Page<FormSetting>(main, 5);
 				Ui.Get<NumericUpDown>(page, "NumericUpDownNoiseBorder").Value = 100;
 				Assert.Equal(100u, project.setting.noise_border);
 				Assert.Empty(Ui.messages);

@@ -8,12 +8,6 @@ namespace SoundNovelLiner.Tests
 {
 	public class SoundPageTests
 	{
-		static FormAudio ShowPage(FormMain main)
-		{
-			((ImageRadio)Ui.Get<FlowLayoutPanel>(main, "PanelPageSelector").Controls[2]).Checked = true;
-			return (FormAudio)Ui.Get<UserControl>(main, "page");
-		}
-
 		static void Load(FormAudio page, string handler, string path)
 		{
 			Ui.Answer(new[] { path });
@@ -42,7 +36,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormAudio page = ShowPage(main);
+				FormAudio page = Ui.Page<FormAudio>(main, 2);
 				Assert.False(Ui.Get<Button>(page, "ButtonPlayStopReading").Enabled);
 				string path = Ui.Copy("reading.mp3");
 				Load(page, "ButtonReading_Click", path);
@@ -69,7 +63,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormAudio page = ShowPage(main);
+				FormAudio page = Ui.Page<FormAudio>(main, 2);
 				string plain = Ui.Copy("reading.mp3");
 				string sound = Path.ChangeExtension(Ui.Copy("reading.mp3"), ".sound");
 				File.Move(Path.ChangeExtension(sound, ".mp3"), sound);
@@ -96,7 +90,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormAudio page = ShowPage(main);
+				FormAudio page = Ui.Page<FormAudio>(main, 2);
 				string path = Ui.Copy("bgm.mp3");
 				Load(page, "ButtonBgm_Click", path);
 
@@ -115,7 +109,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormAudio page = ShowPage(main);
+				FormAudio page = Ui.Page<FormAudio>(main, 2);
 				Load(page, "ButtonReading_Click", Ui.Copy("reading.mp3"));
 				Button play = Ui.Get<Button>(page, "ButtonPlayStopReading");
 				TrackBar bar = Ui.Get<TrackBar>(page, "TrackBarReading");
@@ -136,7 +130,7 @@ namespace SoundNovelLiner.Tests
 				Assert.True(Pump(() => bar.Value > stopped + 200, 3000));
 				string temp = Ui.Get<string>(page, "mci_reading_name");
 				Assert.True(File.Exists(temp));
-				((ImageRadio)Ui.Get<FlowLayoutPanel>(main, "PanelPageSelector").Controls[3]).Checked = true;
+				Ui.Page<FormSubtitle>(main, 3);
 				Assert.False(Ui.Get<bool>(page, "is_r_playing"));
 				Assert.False(File.Exists(temp));
 				Ui.Close(main);
@@ -149,7 +143,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormAudio page = ShowPage(main);
+				FormAudio page = Ui.Page<FormAudio>(main, 2);
 				Load(page, "ButtonBgm_Click", Ui.Copy("bgm.mp3"));
 				Load(page, "ButtonReading_Click", Ui.Copy("reading.mp3"));
 				TrackBar bgm = Ui.Get<TrackBar>(page, "TrackBarBgm");
@@ -178,7 +172,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormAudio page = ShowPage(main);
+				FormAudio page = Ui.Page<FormAudio>(main, 2);
 				Load(page, "ButtonReading_Click", Ui.Copy("reading.mp3"));
 				TrackBar bar = Ui.Get<TrackBar>(page, "TrackBarReading");
 
@@ -215,14 +209,14 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormAudio page = ShowPage(main);
+				FormAudio page = Ui.Page<FormAudio>(main, 2);
 				Ui.Get<TrackBar>(page, "TrackBarVolumeReading").Value = 30;
 				Ui.Click(page, "TrackBarVolumeReading_Scroll");
 				Ui.Get<TrackBar>(page, "TrackBarVolumeBgm").Value = 70;
 				Ui.Click(page, "TrackBarVolumeBgm_Scroll");
 				Assert.Equal(30, main.project.sound.reading_volume);
 				Assert.Equal(70, main.project.sound.bgm_volume);
-				((ImageRadio)Ui.Get<FlowLayoutPanel>(main, "PanelPageSelector").Controls[3]).Checked = true;
+				Ui.Page<FormSubtitle>(main, 3);
 				Assert.Contains("*", main.Text);
 
 				Ui.Answer(new[] { path });
@@ -235,7 +229,7 @@ namespace SoundNovelLiner.Tests
 				Ui.Click(main, "MenuItemOpen_Click");
 				Assert.Equal(30, main.project.sound.reading_volume);
 				Assert.Equal(70, main.project.sound.bgm_volume);
-				page = ShowPage(main);
+				page = Ui.Page<FormAudio>(main, 2);
 				Assert.Equal(30, Ui.Get<TrackBar>(page, "TrackBarVolumeReading").Value);
 				Assert.Equal(70, Ui.Get<TrackBar>(page, "TrackBarVolumeBgm").Value);
 				Ui.Close(main);
@@ -250,7 +244,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormAudio page = ShowPage(main);
+				FormAudio page = Ui.Page<FormAudio>(main, 2);
 				Load(page, "ButtonReading_Click", text);
 				Load(page, "ButtonBgm_Click", text);
 				Assert.Equal(new[] { "未対応の拡張子のため、読み込むことが出来ません。", "未対応の拡張子のため、読み込むことが出来ません。" }, Ui.messages.ToArray());

@@ -13,12 +13,6 @@ namespace SoundNovelLiner.Tests
 		// the middle line takes the second and third voiced spans of reading.mp3
 		const string three_lines = "雨が止んだ。\n夜明け、窓を開けた。\n鳥が歌っていた朝だった。\n";
 
-		static FormSubtitle ShowPage(FormMain main)
-		{
-			((ImageRadio)Ui.Get<FlowLayoutPanel>(main, "PanelPageSelector").Controls[3]).Checked = true;
-			return Ui.Get<FormSubtitle>(main, "page");
-		}
-
 		static string Write(string text, string ext = ".txt")
 		{
 			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ext);
@@ -29,7 +23,7 @@ namespace SoundNovelLiner.Tests
 		static FormSubtitle LoadText(FormMain main, string text)
 		{
 			main.project.LoadReading(Ui.Copy("reading.mp3"), false);
-			FormSubtitle page = ShowPage(main);
+			FormSubtitle page = Ui.Page<FormSubtitle>(main, 3);
 			Ui.Answer(new[] { Write(text) });
 			Ui.Click(page, "ButtonLoadSubtitle_Click");
 			return page;
@@ -200,11 +194,11 @@ namespace SoundNovelLiner.Tests
 				foreach (string file in files)
 					using (Bitmap bitmap = new Bitmap(8, 8))
 						bitmap.Save(file, ImageFormat.Png);
-				((ImageRadio)Ui.Get<FlowLayoutPanel>(main, "PanelPageSelector").Controls[4]).Checked = true;
+				Ui.Page<FormPicture>(main, 4);
 				Ui.Answer(files);
 				Ui.Click(Ui.Get<FormPicture>(main, "page"), "ButtonAddPicture_Click");
 
-				FormSubtitle page = ShowPage(main);
+				FormSubtitle page = Ui.Page<FormSubtitle>(main, 3);
 				ComboBox pictures = Ui.Get<ComboBox>(page, "ComboBoxPicture"), motions = Ui.Get<ComboBox>(page, "ComboBoxMotion");
 				Assert.Equal("b.png", pictures.Items[2]);
 				foreach (uint i in new uint[] { 1, 2 })
@@ -226,12 +220,12 @@ namespace SoundNovelLiner.Tests
 				Ui.Click(main, "MenuItemSaveAs_Click");
 				Ui.Close(main);
 				main = Ui.NewMain();
-				ShowPage(main);
+				Ui.Page<FormSubtitle>(main, 3);
 				Ui.Answer(new[] { path });
 				Ui.Click(main, "MenuItemOpen_Click");
 				Assert.Equal(timeline, Timeline(main.project));
 				// the page shown again draws the reopened voice with its voiced spans
-				Assert.Contains((byte)1, Ui.Get<WavePlotter>(ShowPage(main), "plotter").plot_exist);
+				Assert.Contains((byte)1, Ui.Get<WavePlotter>(Ui.Page<FormSubtitle>(main, 3), "plotter").plot_exist);
 
 				MemoryStream info = new MemoryStream();
 				BinaryWriter writer = new BinaryWriter(info);
@@ -249,7 +243,7 @@ namespace SoundNovelLiner.Tests
 			Ui.Run(() =>
 			{
 				FormMain main = Ui.NewMain();
-				FormSubtitle page = ShowPage(main);
+				FormSubtitle page = Ui.Page<FormSubtitle>(main, 3);
 				Ui.Answer(new[] { Write(four_lines, ".csv") });
 				Ui.Click(page, "ButtonLoadSubtitle_Click");
 				Assert.Equal(new[] { "未対応の拡張子のため、読み込むことが出来ません。" }, Ui.messages);

@@ -96,6 +96,20 @@ namespace SoundNovelLiner.Tests
 			main.Close();
 		}
 
+		/// <summary>Chooses page index with its button, as a user does, and returns the page shown.</summary>
+		public static T Page<T>(FormMain main, int index)
+		{
+			((ImageRadio)Get<FlowLayoutPanel>(main, "PanelPageSelector").Controls[index]).Checked = true;
+			return Get<T>(main, "page");
+		}
+
+		/// <summary>What the renderer stand-in draws from its state: the lines it writes into the stage.</summary>
+		public static string Shown()
+		{
+			MethodInfo lines = typeof(MXViewManagerWrapper.MXView).GetMethod("BuildLines", BindingFlags.NonPublic | BindingFlags.Static);
+			return string.Join("\n", (List<string>)lines.Invoke(null, new object[] { true }));
+		}
+
 		public static object Call(object target, string method, params object[] args)
 		{
 			MethodInfo info = target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
