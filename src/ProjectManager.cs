@@ -1922,6 +1922,12 @@ namespace SoundNovelLiner{
 						if(reader.MoveToAttribute("sound_name")){
 							effect.sound_name = reader.Value;
 						}
+						// The play time is not saved; it is read again from the data, as CreateBgm does for the BGM.
+						if(effect.sound_data != null){
+							uint fuero = EXAudio.OpenMp3(effect.sound_data, (uint)effect.sound_data.Length);
+							effect.sound_info.play_time = (int)EXAudio.GetMp3PlayTime(fuero);
+							EXAudio.CloseMp3(fuero);
+						}
 
 						sound.effects.Add(effect);
 					}
