@@ -2298,7 +2298,6 @@ public void UpdateControls()
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "アニメーション表情設定";
 			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormAnimation_FormClosing);
-			this.Resize += new System.EventHandler(this.FormAnimation_Resize);
 			this.PanelFooter.ResumeLayout(false);
 			this.panel5.ResumeLayout(false);
 			this.PanelEditFrame.ResumeLayout(false);
@@ -2313,6 +2312,8 @@ public void UpdateControls()
 			this.ToolStripPlayControl.PerformLayout();
 			this.ResumeLayout(false);
 			this.PerformLayout();
+			// Attached after the layout: scaling to the font size resizes the form before labels exist.
+			this.Resize += new System.EventHandler(this.FormAnimation_Resize);
 
 		}
 

@@ -283,8 +283,9 @@ namespace SoundNovelLiner{
 		}
 
 		/// <summary>
-		/// Builds one face animation per motion label. Face key times are stored in milliseconds,
-		/// converted from 30 fps frames. For example, frame 45 becomes 1500 ms.
+		/// Builds one face animation per motion label. Face key times are stored in milliseconds
+		/// from the label's top, converted from 30 fps frames. For example, a key at frame 45 in a
+		/// label from frame 30 becomes 500 ms.
 		/// </summary>
 		public void LoadMotionGetFaceAnimation(IntPtr handle, IntPtr motion_handle, ProjectCharacterID id){
 			ArrayList list = GetCabinetLabelList(id);
@@ -308,7 +309,7 @@ namespace SoundNovelLiner{
 					// Stores the face number plus one, so that a lookup result of -1 (not found)
 					// becomes 0.
 					face_keys[i].number = MXView.CabinetGetFaceNumberFromName(handle, face_keys[i].name)+1;
-					face_keys[i].time = MXView.CabinetGetFaceKeyTop(motion_handle, i)*1000/30;
+					face_keys[i].time = MXView.CabinetGetFaceKeyTop(motion_handle, i);
 				}
 			}
 
@@ -322,13 +323,15 @@ namespace SoundNovelLiner{
 
 				int j=0;
 				for(; j<face_total; j++){
-					// This comparison takes the label's top and end as they are, in frames,
-					// against key times in milliseconds.
-					if(face_keys[j].time >= info.top && face_keys[j].time <= info.end){
+					// Key times are still frames here, like the label's top and end; the end frame is
+					// not played, it is the next label's top.
+					if(face_keys[j].time >= info.top && face_keys[j].time < info.end){
 						if(info.top == face_keys[j].time){
 							is_top = true;
 						}
-						animation.face_keys.Add(face_keys[j]);
+						ProjectCharacterFaceKey key = face_keys[j];
+						key.time = (key.time - info.top)*1000/30;
+						animation.face_keys.Add(key);
 					}
 				}
 
@@ -337,8 +340,10 @@ namespace SoundNovelLiner{
 				j = face_total -1;
 				while((!is_top) && (j >= 0)){
 
-					if((info.top*1000/30) >= face_keys[j].time){
-						animation.face_keys.Add(face_keys[j]);
+					if(info.top >= face_keys[j].time){
+						ProjectCharacterFaceKey key = face_keys[j];
+						key.time = 0;
+						animation.face_keys.Insert(0, key);
 						break;
 					}
 
