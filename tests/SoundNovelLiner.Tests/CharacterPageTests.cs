@@ -43,38 +43,6 @@ namespace SoundNovelLiner.Tests
 			Ui.Click(page, handler);
 		}
 
-		/// <summary>A main window with character.ccr and motion.mxo loaded through the page.</summary>
-		static FormMain Loaded()
-		{
-			FormMain main = Ui.NewMain();
-			Load(Page(main), "ButtonCharacter_Click", Ui.Copy("character.ccr"));
-			Load(Page(main), "ButtonCabinet_Click", Ui.Copy("motion.mxo"));
-			return main;
-		}
-
-		/// <summary>Opens a modal dialog through open and plays the user in it with act once it shows.</summary>
-		static void InDialog<T>(Action open, Action<T> act) where T : Form
-		{
-			Exception error = null;
-			EventHandler step = null;
-			step = (s, e) =>
-			{
-				foreach (Form form in Application.OpenForms)
-					if (form is T)
-					{
-						Application.Idle -= step;
-						try { act((T)form); }
-						catch (Exception x) { error = x; form.Close(); }
-						return;
-					}
-			};
-			Application.Idle += step;
-			try { open(); }
-			finally { Application.Idle -= step; }
-			if (error != null)
-				throw new Exception(error.Message, error);
-		}
-
 		static void Select(FormCharacter page, int index)
 		{
 			ListView list = Ui.Get<ListView>(page, "ListViewAnimations");
@@ -116,7 +84,7 @@ namespace SoundNovelLiner.Tests
 		{
 			Ui.Run(() =>
 			{
-				FormMain main = Loaded();
+				FormMain main = Ui.Loaded();
 				FormCharacter page = Page(main);
 				ListView list = Ui.Get<ListView>(page, "ListViewAnimations");
 				Assert.True(list.Enabled);
@@ -134,7 +102,7 @@ namespace SoundNovelLiner.Tests
 		{
 			Ui.Run(() =>
 			{
-				FormMain main = Loaded();
+				FormMain main = Ui.Loaded();
 				FormCharacter page = Page(main);
 				Select(page, 1);	// お辞儀 90-150: 笑顔 at 100, 通常 at 140
 				Render(page, 5);
@@ -152,7 +120,7 @@ namespace SoundNovelLiner.Tests
 		{
 			Ui.Run(() =>
 			{
-				FormMain main = Loaded();
+				FormMain main = Ui.Loaded();
 				FormCharacter page = Page(main);
 				try
 				{
@@ -185,10 +153,10 @@ namespace SoundNovelLiner.Tests
 		{
 			Ui.Run(() =>
 			{
-				FormMain main = Loaded();
+				FormMain main = Ui.Loaded();
 				FormCharacter page = Page(main);
 				string chosen = "body 水着,hair ショート,face 怒り,accessory 帽子,accessory リボン";
-				InDialog<FormChangeParts>(() => Ui.Click(page, "ButtonEditParts_Click"), form =>
+				Ui.InDialog<FormChangeParts>(() => Ui.Click(page, "ButtonEditParts_Click"), form =>
 				{
 					Check(form, "FlowLayoutPanelBody", 2, true);
 					Check(form, "FlowLayoutPanelHair", 1, true);
@@ -199,7 +167,7 @@ namespace SoundNovelLiner.Tests
 					Ui.Get<Button>(form, "ButtonOk").PerformClick();
 				});
 				Assert.Equal(chosen, Parts());
-				InDialog<FormChangeParts>(() => Ui.Click(page, "ButtonEditParts_Click"), form =>
+				Ui.InDialog<FormChangeParts>(() => Ui.Click(page, "ButtonEditParts_Click"), form =>
 				{
 					Check(form, "FlowLayoutPanelBody", 0, true);
 					Check(form, "FlowLayoutPanelAccessory", 2, false);
@@ -240,10 +208,10 @@ namespace SoundNovelLiner.Tests
 		{
 			Ui.Run(() =>
 			{
-				FormMain main = Loaded();
+				FormMain main = Ui.Loaded();
 				FormCharacter page = Page(main);
 				Select(page, 1);
-				InDialog<FormAnimation>(() => Ui.Click(page, "ButtonEditFace_Click"), form =>
+				Ui.InDialog<FormAnimation>(() => Ui.Click(page, "ButtonEditFace_Click"), form =>
 				{
 					ArrayList keys = Ui.Get<Animation[]>(form, "animations")[0].face_keys;
 					Ui.Get<ToolStripComboBox>(form, "ToolStripComboBoxAnimation").SelectedIndex = 0;	// 待機, 3000 ms
@@ -300,7 +268,7 @@ namespace SoundNovelLiner.Tests
 		{
 			Ui.Run(() =>
 			{
-				FormMain main = Loaded();
+				FormMain main = Ui.Loaded();
 				ArrayList labels = main.project.GetCabinetLabelList(ID.ONE);
 				AnimationManager animation = new AnimationManager();
 				Func<int, int> update = count =>

@@ -13,40 +13,6 @@ namespace SoundNovelLiner.Tests
 		ComboBox[] motions;
 		NumericUpDown[] rates;
 
-		/// <summary>The character page with the test character and motion read by its buttons.</summary>
-		static UserControl LoadedPage(FormMain main)
-		{
-			UserControl page = Ui.Get<UserControl>(main, "page");
-			Ui.Answer(new[] { Path.Combine(Ui.data, "character.ccr") });
-			Ui.Click(page, "ButtonCharacter_Click");
-			Ui.Answer(new[] { Path.Combine(Ui.data, "motion.mxo") });
-			Ui.Click(page, "ButtonCabinet_Click");
-			return page;
-		}
-
-		/// <summary>Calls the handler that opens a modal T and runs the step in it once shown.</summary>
-		static void Modal<T>(object owner, string handler, Action<T> step) where T : Form
-		{
-			Exception error = null;
-			Timer timer = new Timer { Interval = 50 };
-			timer.Tick += (s, e) =>
-			{
-				T form = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible);
-				if (form == null)
-					return;
-				timer.Stop();
-				try { step(form); }
-				catch (Exception x) { error = x; }
-				if (form.Visible)
-					form.Close();
-			};
-			timer.Start();
-			Ui.Click(owner, handler);
-			timer.Dispose();
-			if (error != null)
-				throw new Exception(error.Message, error);
-		}
-
 		void Rows(Form form, string motion, string rate)
 		{
 			motions = Enumerable.Range(1, 5).Select(i => Ui.Get<ComboBox>(form, motion + i)).ToArray();
@@ -104,10 +70,10 @@ namespace SoundNovelLiner.Tests
 		{
 			Ui.Run(() =>
 			{
-				FormMain main = Ui.NewMain();
-				UserControl page = LoadedPage(main);
+				FormMain main = Ui.Loaded();
+				UserControl page = Ui.Page<FormCharacter>(main, 0);
 				main.project.is_edited = false;
-				Modal<FormBasicEvent>(page, "ButtonEditBasicEvent_Click", form =>
+				Ui.InDialog<FormBasicEvent>(() => Ui.Click(page, "ButtonEditBasicEvent_Click"), form =>
 				{
 					Rows(form, "ComboBoxMotionStand", "NumericUpDownMotionStand");
 					Ui.Get<ComboBox>(form, "ComboBoxMotionReadingV").SelectedIndex = 3;
@@ -136,7 +102,7 @@ namespace SoundNovelLiner.Tests
 				Assert.True(main.project.is_edited);
 
 				// opened again, the dialog shows what was stored
-				Modal<FormBasicEvent>(page, "ButtonEditBasicEvent_Click", form =>
+				Ui.InDialog<FormBasicEvent>(() => Ui.Click(page, "ButtonEditBasicEvent_Click"), form =>
 				{
 					Rows(form, "ComboBoxMotionStand", "NumericUpDownMotionStand");
 					Assert.Equal(new[] { 70, 20, 10, 0, 0 }, Rates());
@@ -151,10 +117,10 @@ namespace SoundNovelLiner.Tests
 		{
 			Ui.Run(() =>
 			{
-				FormMain main = Ui.NewMain();
-				UserControl page = LoadedPage(main);
+				FormMain main = Ui.Loaded();
+				UserControl page = Ui.Page<FormCharacter>(main, 0);
 				main.project.sound.effects.Add(Sound(Ui.Copy("se1.mp3")));
-				Modal<FormTouchEvent>(page, "ButtonEditTouchEvent_Click", form =>
+				Ui.InDialog<FormTouchEvent>(() => Ui.Click(page, "ButtonEditTouchEvent_Click"), form =>
 				{
 					ComboBox target = Ui.Get<ComboBox>(form, "ComboBoxTarget");
 					ComboBox[] sounds = Enumerable.Range(1, 5).Select(i => Ui.Get<ComboBox>(form, "ComboBoxSound" + i)).ToArray();
@@ -197,8 +163,8 @@ namespace SoundNovelLiner.Tests
 		{
 			Ui.Run(() =>
 			{
-				FormMain main = Ui.NewMain();
-				UserControl page = LoadedPage(main);
+				FormMain main = Ui.Loaded();
+				UserControl page = Ui.Page<FormCharacter>(main, 0);
 				ProjectManager project = main.project;
 				string se2 = Ui.Copy("se2.mp3");
 				project.sound.effects.Add(Sound(Ui.Copy("se1.mp3")));
@@ -212,9 +178,9 @@ namespace SoundNovelLiner.Tests
 				string bad = Path.ChangeExtension(voice, ".mp3");
 				File.Copy(Path.Combine(Ui.data, "character.ccr"), bad);
 
-				Modal<FormTouchEvent>(page, "ButtonEditTouchEvent_Click", form =>
+				Ui.InDialog<FormTouchEvent>(() => Ui.Click(page, "ButtonEditTouchEvent_Click"), form =>
 				{
-					Modal<FormSoundEffect>(form, "ButtonAddSound_Click", list =>
+					Ui.InDialog<FormSoundEffect>(() => Ui.Click(form, "ButtonAddSound_Click"), list =>
 					{
 						ListView view = Ui.Get<ListView>(list, "ListViewSounds");
 						// several files at once: se2.mp3 is listed already, the last two are no MP3

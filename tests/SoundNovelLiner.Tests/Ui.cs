@@ -89,6 +89,42 @@ namespace SoundNovelLiner.Tests
 			return main;
 		}
 
+		/// <summary>A main window with character.ccr and motion.mxo read through the character page's buttons.</summary>
+		public static FormMain Loaded()
+		{
+			FormMain main = NewMain();
+			Answer(new[] { Copy("character.ccr") });
+			Click(Page<FormCharacter>(main, 0), "ButtonCharacter_Click");
+			Answer(new[] { Copy("motion.mxo") });
+			Click(Page<FormCharacter>(main, 0), "ButtonCabinet_Click");
+			return main;
+		}
+
+		/// <summary>Calls open, which shows a modal T, plays the user in it with act once it shows, and closes it if act left it open.</summary>
+		public static void InDialog<T>(Action open, Action<T> act) where T : Form
+		{
+			Exception error = null;
+			EventHandler step = null;
+			step = (s, e) =>
+			{
+				foreach (Form form in Application.OpenForms)
+					if (form is T && form.Visible)
+					{
+						Application.Idle -= step;
+						try { act((T)form); }
+						catch (Exception x) { error = x; }
+						if (form.Visible)
+							form.Close();
+						return;
+					}
+			};
+			Application.Idle += step;
+			try { open(); }
+			finally { Application.Idle -= step; }
+			if (error != null)
+				throw new Exception(error.Message, error);
+		}
+
 		/// <summary>Closes the main window without saving.</summary>
 		public static void Close(FormMain main)
 		{
