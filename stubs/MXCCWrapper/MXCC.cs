@@ -47,7 +47,7 @@ namespace MXCCWrapper
 
 		/// <summary>
 		/// Writes dst as "MXRSTUB format=FORMAT config=CONFIG\n" followed by src's bytes, where FORMAT is
-		/// pc-runtime, iphone-bpp32 or android-bpp32 and CONFIG is drm, pelnotec, both joined by '+',
+		/// pc-runtime, iphone-bpp32 or android-bpp32 and CONFIG is drm, maker, both joined by '+',
 		/// or none. Fails with no file written when the options name no format or more than one.
 		/// </summary>
 		public static int ConvertMxpToMxr(string src, string dst, int options)
@@ -71,7 +71,7 @@ namespace MXCCWrapper
 				config = "drm";
 			}
 			if ((options & OPTION_MXP_CONFIG_PELNOTEC) != 0) {
-				config += (config.Length > 0 ? "+" : "") + "pelnotec";
+				config += (config.Length > 0 ? "+" : "") + "maker";
 			}
 			if (config.Length == 0) {
 				config = "none";
