@@ -186,20 +186,12 @@ namespace SoundNovelLiner.Tests
 			});
 		}
 
-		static FormMain MainWithCharacter()
-		{
-			FormMain main = Ui.NewMain();
-			main.project.LoadCharacter(Path.Combine(Ui.data, "character.ccr"), ProjectManager.ProjectCharacterID.ONE);
-			main.project.LoadMotion(Path.Combine(Ui.data, "motion.mxo"), ProjectManager.ProjectCharacterID.ONE, false);
-			return main;
-		}
-
 		[Fact]
 		public void CameraPageSetsFacingHeightAndDistanceThatSurviveSaveAndReopen()
 		{
 			Ui.Run(() =>
 			{
-				FormMain main = MainWithCharacter();
+				FormMain main = Ui.Loaded();
 				FormCamera page = Ui.Page<FormCamera>(main, 1);
 				ProjectManager project = main.project;
 				TrackBar rot = Ui.Get<TrackBar>(page, "TrackBarRotCharacter");
@@ -258,7 +250,7 @@ namespace SoundNovelLiner.Tests
 		{
 			Ui.Run(() =>
 			{
-				FormMain main = MainWithCharacter();
+				FormMain main = Ui.Loaded();
 				FormCamera page = Ui.Page<FormCamera>(main, 1);
 				ProjectManager project = main.project;
 				TextBox rot = Ui.Get<TextBox>(page, "TextBoxRotCharacter");
