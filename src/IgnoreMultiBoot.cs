@@ -23,7 +23,8 @@ namespace SoundNovelLiner
 
             // WaitOne with a zero timeout never blocks; false means another process already owns
             // the named mutex, so this launch only forwards its argument and exits.
-            if (mutex.WaitOne(0, false) == false)
+            IpcChannel server_channel = mutex.WaitOne(0, false) ? CreateServerChannel() : null;
+            if (server_channel == null)
             {
                 //すでに起動していると判断する。
                 //起動済プロセスのリモートオブジェクト参照する
@@ -46,16 +47,7 @@ namespace SoundNovelLiner
             else
             {
                 // 最初の起動なので IPC チャンネルを登録する
-                Hashtable channel_properties = new Hashtable();
-                channel_properties["portName"] = "IgnoreMultiBootIpcChannel";
-                // The channel accepts connections only from the current user's account.
-                channel_properties["authorizedGroup"] = WindowsIdentity.GetCurrent().Name;
-                BinaryServerFormatterSinkProvider server_provider = new BinaryServerFormatterSinkProvider();
-                // Low filter level restricts which types the binary formatter deserializes from
-                // incoming calls.
-                server_provider.TypeFilterLevel = TypeFilterLevel.Low;
-                IpcChannel channel = new IpcChannel(channel_properties, null, server_provider);
-                ChannelServices.RegisterChannel(channel, false);
+                ChannelServices.RegisterChannel(server_channel, false);
 
                 // リモートオブジェクトを登録する
                 RemotingConfiguration.RegisterWellKnownServiceType(
@@ -76,6 +68,22 @@ namespace SoundNovelLiner
                 // run.
                 mutex.ReleaseMutex();
             }
+        }
+
+        // Mono's named mutex is per process, so every launch owns it there; a launch that finds the
+        // port name already listening is a second launch too (the channel is then null).
+        static IpcChannel CreateServerChannel()
+        {
+            Hashtable channel_properties = new Hashtable();
+            channel_properties["portName"] = "IgnoreMultiBootIpcChannel";
+            // The channel accepts connections only from the current user's account.
+            channel_properties["authorizedGroup"] = WindowsIdentity.GetCurrent().Name;
+            BinaryServerFormatterSinkProvider server_provider = new BinaryServerFormatterSinkProvider();
+            // Low filter level restricts which types the binary formatter deserializes from
+            // incoming calls.
+            server_provider.TypeFilterLevel = TypeFilterLevel.Low;
+            try { return new IpcChannel(channel_properties, null, server_provider); }
+            catch (System.Reflection.TargetInvocationException) { return null; }
         }
     }
 

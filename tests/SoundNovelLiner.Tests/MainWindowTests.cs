@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -72,6 +73,36 @@ namespace SoundNovelLiner.Tests
 				main.project.is_edited = true;
 				FormMain.NotifyEdit();
 				Assert.Contains("*", main.Text);
+				Ui.Close(main);
+			});
+		}
+
+		[Fact]
+		public void ASecondLaunchOpensItsWorkInTheRunningWindowUnlessADialogIsOpen()
+		{
+			FormMain main = null;
+			string path = Path.Combine(Path.GetDirectoryName(Ui.Copy("bgm.mp3")), "second.ycproj");
+			Ui.Run(() =>
+			{
+				new ProjectManager().SaveProject(path);
+				main = Ui.NewMain();
+				main.project.is_edited = true;
+				FormMain.EnterModal();	// as a file dialog of the running window is open
+			});
+			// from another thread, as the second launch's remoting call arrives
+			new RemoteObject().OpenFile(path);
+			Ui.Run(() =>
+			{
+				Assert.NotEqual(path, main.project.setting.project_name);
+				Assert.Empty(Ui.messages);
+				FormMain.LeaveModal();
+				Ui.Answer(DialogResult.No);
+			});
+			new RemoteObject().OpenFile(path);
+			Ui.Run(() =>
+			{
+				Assert.Contains("変更されています", Ui.messages[0]);
+				Assert.Equal(path, main.project.setting.project_name);
 				Ui.Close(main);
 			});
 		}
