@@ -174,6 +174,7 @@ namespace SoundNovelLiner
 				ProjectManager.ProjectCharacterAnimation src_anime;
 				src_anime = (ProjectManager.ProjectCharacterAnimation)o;
 				animations[anime_id] = new ProjectManager.ProjectCharacterAnimation();
+				animations[anime_id].name = src_anime.name;
 				animations[anime_id].face_keys = new ArrayList();
 				for (int i = 0; i < src_anime.face_keys.Count; i++)
 					animations[anime_id].face_keys.Add(src_anime.face_keys[i]);

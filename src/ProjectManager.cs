@@ -309,7 +309,7 @@ namespace SoundNovelLiner{
 					// Stores the face number plus one, so that a lookup result of -1 (not found)
 					// becomes 0.
 					face_keys[i].number = MXView.CabinetGetFaceNumberFromName(handle, face_keys[i].name)+1;
-					face_keys[i].time = MXView.CabinetGetFaceKeyTop(motion_handle, i);
+					face_keys[i].time = MXView.CabinetGetFaceKeyTop(motion_handle, i)*1000/30;
 				}
 			}
 
@@ -323,14 +323,13 @@ namespace SoundNovelLiner{
 
 				int j=0;
 				for(; j<face_total; j++){
-					// Key times are still frames here, like the label's top and end; the end frame is
-					// not played, it is the next label's top.
-					if(face_keys[j].time >= info.top && face_keys[j].time < info.end){
-						if(info.top == face_keys[j].time){
+					// Key times are in milliseconds, so the label's top and end are converted from frames.
+					if(face_keys[j].time >= (info.top*1000/30) && face_keys[j].time <= (info.end*1000/30)){
+						if((info.top*1000/30) == face_keys[j].time){
 							is_top = true;
 						}
 						ProjectCharacterFaceKey key = face_keys[j];
-						key.time = (key.time - info.top)*1000/30;
+						key.time -= info.top*1000/30;
 						animation.face_keys.Add(key);
 					}
 				}
@@ -340,7 +339,7 @@ namespace SoundNovelLiner{
 				j = face_total -1;
 				while((!is_top) && (j >= 0)){
 
-					if(info.top >= face_keys[j].time){
+					if((info.top*1000/30) >= face_keys[j].time){
 						ProjectCharacterFaceKey key = face_keys[j];
 						key.time = 0;
 						animation.face_keys.Insert(0, key);
@@ -758,8 +757,8 @@ namespace SoundNovelLiner{
 		/// Moves the start of a line. It then pushes the line's own end, or the previous line's
 		/// end, to the nearest voiced/silent edge when the two would overlap. A time of 0 or of the
 		/// full length is refused by returning true. The method returns true on failure, and in
-		/// that case the line keeps its new start. When the knock-on change succeeds, the start is
-		/// put back to its old value.
+		/// that case the start is put back to its old value. When the knock-on change succeeds,
+		/// the line keeps its new start.
 		/// </summary>
 		public bool SetSentenceTopTime(int index, uint time){
 			if(time == 0){
@@ -900,7 +899,7 @@ namespace SoundNovelLiner{
 		private uint GetSubtitleReadLength(Regex kana, Regex kanji, string line){
 			MatchCollection mc_kana = kana.Matches(line);
 			MatchCollection mc_kanji = kanji.Matches(line);
-			uint tmp = (uint)(mc_kana.Count + (mc_kanji.Count*2));
+			uint tmp = (uint)((mc_kana.Count*2) + (mc_kanji.Count*3));
 			int exist_length = line.Length - (mc_kana.Count + mc_kanji.Count);
 			return (uint)(exist_length + tmp);
 		}
@@ -1179,7 +1178,7 @@ namespace SoundNovelLiner{
 					// 顔アニメーション取得
 
 					if(character.characters[(int)id].animations.Count == 0){
-						LoadMotionGetFaceAnimation(character.characters[(int)id].handle, handle, id);
+						LoadMotionGetFaceAnimation(character.characters[(int)id].handle, motion.handle, id);
 					}
 					else{
 						LoadMotionUpdateFaceNumber(character.characters[(int)id].handle, motion.handle, id);
@@ -1462,6 +1461,7 @@ namespace SoundNovelLiner{
 			string path_encrypt = System.IO.Path.GetTempPath() + System.IO.Path.GetRandomFileName();
 			System.IO.File.Copy(name, path_encrypt, true);
 			if(EXAudio.DecryptMp3(path_encrypt) != 0){
+				System.IO.File.Delete(path_encrypt);
 				throw new Exception("encrypt failed.");
 			}
 			return path_encrypt;
@@ -1495,6 +1495,9 @@ namespace SoundNovelLiner{
 				effect.sound_name = name;
 				int result = fsr.Read(effect.sound_data, 0, effect.sound_data.Length);
 				fsr.Close();
+				if(is_encrypted){
+					System.IO.File.Delete(path_target);
+				}
 
 				// MP3デコード
 
@@ -1551,6 +1554,9 @@ namespace SoundNovelLiner{
 				sound.bgm_data = new byte[fsr.Length];
 				fsr.Read(sound.bgm_data, 0, sound.bgm_data.Length);
 				fsr.Close();
+				if(is_encrypted){
+					System.IO.File.Delete(path_target);
+				}
 
 				if(CreateBgm()==false){
 					string mes = "ファイル「"+name+"」は サポートしている音声ファイル(MP3)ではありません。";
@@ -1646,7 +1652,7 @@ namespace SoundNovelLiner{
 			}
 
 			// Deletes the decrypted temporary copy on both success and failure.
-			if( is_encrypted == true && System.IO.File.Exists(path_target) == true ){
+			if( is_encrypted == true && path_target != name && System.IO.File.Exists(path_target) == true ){
 				System.IO.File.Delete(path_target);
 			}
 			return true;

@@ -23,8 +23,8 @@
 // Parts of all kinds share one numbering, used by the Cabinet*Index and SetPlayControlChangeParts*
 // calls: bodies first, then hairs, faces and accessories, each in file order.
 // A file's labels, face keys and pose keys make up its score; a score with face or pose keys is a
-// meta score. CabinetMergeScore gives a model the motion's score, replacing any earlier one, and
-// from then on the model answers the label, face key and pose key queries from it.
+// meta score. CabinetMergeScore gives a model the motion's score to play, replacing any earlier
+// one; the label, face key and pose key queries answer from the file's own score.
 // Names come back as Shift_JIS bytes without a trailing NUL.
 //
 // Part textures: Cabinet*Texture writes the part's name (Shift_JIS) into the texture table and
@@ -202,7 +202,7 @@ namespace MXViewManagerWrapper
 		public static int CabinetGetLabelTotal(IntPtr handle, bool flag)
 		{
 			Cabinet cabinet = GetCabinet(handle);
-			return (cabinet == null) ? 0 : cabinet.GetScore().labels.Count;
+			return (cabinet == null) ? 0 : cabinet.own_score.labels.Count;
 		}
 
 		public static byte[] CabinetGetLabelString(IntPtr handle, int index, bool flag)
@@ -230,14 +230,14 @@ namespace MXViewManagerWrapper
 			{
 				return false;
 			}
-			Score score = cabinet.GetScore();
+			Score score = cabinet.own_score;
 			return score.face_keys.Count > 0 || score.pose_keys.Count > 0;
 		}
 
 		public static int CabinetGetFaceKeyTotal(IntPtr handle)
 		{
 			Cabinet cabinet = GetCabinet(handle);
-			return (cabinet == null) ? 0 : cabinet.GetScore().face_keys.Count;
+			return (cabinet == null) ? 0 : cabinet.own_score.face_keys.Count;
 		}
 
 		public static byte[] CabinetGetFaceKeyName(IntPtr handle, int index)
@@ -255,17 +255,17 @@ namespace MXViewManagerWrapper
 		public static int CabinetGetPoseKeyTotal(IntPtr handle)
 		{
 			Cabinet cabinet = GetCabinet(handle);
-			return (cabinet == null) ? 0 : cabinet.GetScore().pose_keys.Count;
+			return (cabinet == null) ? 0 : cabinet.own_score.pose_keys.Count;
 		}
 
 		public static int CabinetGetPoseKeyTop(IntPtr handle, int index)
 		{
 			Cabinet cabinet = GetCabinet(handle);
-			if (cabinet == null || index < 0 || index >= cabinet.GetScore().pose_keys.Count)
+			if (cabinet == null || index < 0 || index >= cabinet.own_score.pose_keys.Count)
 			{
 				return 0;
 			}
-			return cabinet.GetScore().pose_keys[index];
+			return cabinet.own_score.pose_keys[index];
 		}
 
 		/// <summary>
@@ -876,21 +876,21 @@ namespace MXViewManagerWrapper
 		private static Label GetLabel(IntPtr handle, int index)
 		{
 			Cabinet cabinet = GetCabinet(handle);
-			if (cabinet == null || index < 0 || index >= cabinet.GetScore().labels.Count)
+			if (cabinet == null || index < 0 || index >= cabinet.own_score.labels.Count)
 			{
 				return null;
 			}
-			return cabinet.GetScore().labels[index];
+			return cabinet.own_score.labels[index];
 		}
 
 		private static FaceKey GetFaceKey(IntPtr handle, int index)
 		{
 			Cabinet cabinet = GetCabinet(handle);
-			if (cabinet == null || index < 0 || index >= cabinet.GetScore().face_keys.Count)
+			if (cabinet == null || index < 0 || index >= cabinet.own_score.face_keys.Count)
 			{
 				return null;
 			}
-			return cabinet.GetScore().face_keys[index];
+			return cabinet.own_score.face_keys[index];
 		}
 
 		private static float GetAxis(float[] vector, int axis)

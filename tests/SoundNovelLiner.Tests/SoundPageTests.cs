@@ -85,6 +85,35 @@ namespace SoundNovelLiner.Tests
 		}
 
 		[Fact]
+		public void ASoundThatDoesNotDecryptStaysWhereItWasAndNoDecryptedCopyIsLeft()
+		{
+			Ui.Run(() =>
+			{
+				FormMain main = Ui.NewMain();
+				FormAudio page = Ui.Page<FormAudio>(main, 2);
+				string[] temp = Directory.GetFiles(Path.GetTempPath());
+				string plain = Ui.Copy("reading.mp3");
+				string bad = Path.ChangeExtension(plain, ".sound");
+				File.Copy(plain, bad);
+				Load(page, "ButtonReading_Click", bad);
+				Assert.Contains("が開けませんでした", Ui.messages[0]);
+				Assert.True(File.Exists(bad));
+				Assert.False(main.project.reading.is_edited);
+
+				string bgm = Path.ChangeExtension(Ui.Copy("bgm.mp3"), ".sound");
+				File.Move(Path.ChangeExtension(bgm, ".mp3"), bgm);
+				Assert.Equal(0, EXAudioManagerWrapper.EXAudio.EncryptMp3(bgm));
+				Load(page, "ButtonBgm_Click", bgm);
+				ProjectManager.ProjectSoundEffect effect = new ProjectManager.ProjectSoundEffect();
+				Assert.True(ProjectManager.LoadSoundEffect(ref effect, bgm, true));
+				Assert.True(main.project.sound.is_edited);
+				Assert.Single(Ui.messages);
+				Assert.Equal(temp, Directory.GetFiles(Path.GetTempPath()));
+				Ui.Close(main);
+			});
+		}
+
+		[Fact]
 		public void LoadBgmShowsItsInfoAndEnablesPlayAndSeek()
 		{
 			Ui.Run(() =>

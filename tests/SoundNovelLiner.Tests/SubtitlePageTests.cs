@@ -288,6 +288,12 @@ namespace SoundNovelLiner.Tests
 				project.LoadSubtitle(Write("aaaaaaaaaa\naaaaaaa"));
 				Assert.False(project.PredictSubtitleTime());
 				Times(project, 0, 100, 1000, 1200, 1999);
+
+				// a kana weighs 2 and a kanji 3: four kana and four kanji share 800 and 1200 ms
+				project = Voice(2400, 100, 900, 1100, 2300);
+				project.LoadSubtitle(Write("かなかな\n漢字漢字"));
+				Assert.False(project.PredictSubtitleTime());
+				Times(project, 0, 100, 899, 1100, 2299);
 			});
 		}
 
