@@ -324,7 +324,8 @@ namespace SoundNovelLiner{
 				int j=0;
 				for(; j<face_total; j++){
 					// Key times are in milliseconds, so the label's top and end are converted from frames.
-					if(face_keys[j].time >= (info.top*1000/30) && face_keys[j].time <= (info.end*1000/30)){
+					// The end frame is not played (AnimationManager plays end - top frames).
+					if(face_keys[j].time >= (info.top*1000/30) && face_keys[j].time < (info.end*1000/30)){
 						if((info.top*1000/30) == face_keys[j].time){
 							is_top = true;
 						}

@@ -326,7 +326,7 @@ namespace SoundNovelLiner.Tests
 				project.LoadMotion(Ui.Copy("motion.mxo"), ID.ONE, false);
 				project.LoadCharacter(Ui.Copy("character.ccr"), ID.ONE);
 				ArrayList animations = project.character.characters[0].animations;
-				Assert.Equal(new[] { "通常@0", "通常@0,笑顔@333,通常@1666", "通常@0,驚き@333,笑顔@3000", "笑顔@0" }, Array.ConvertAll(animations.ToArray(), a => FaceKeys(((Animation)a).face_keys)));
+				Assert.Equal(new[] { "通常@0", "通常@0,笑顔@333,通常@1666", "通常@0,驚き@333", "笑顔@0" }, Array.ConvertAll(animations.ToArray(), a => FaceKeys(((Animation)a).face_keys)));
 				Func<int, int, int> face = (label, frame) => project.GetCharacterFaceFromFrame(ID.ONE, label, frame);
 				Assert.Equal(new[] { 0, 1, 1, 0, 0, 3, 1 }, new[] { face(1, 9), face(1, 10), face(1, 49), face(1, 50), face(2, 9), face(2, 10), face(3, 59) });
 				project.ReleaseCabinet();
