@@ -627,6 +627,8 @@ namespace SoundNovelLiner {
 			//アニメーションの項目を更新
 			if(player_enabled) {
 				this.labels = project.GetCabinetLabelList(ProjectManager.ProjectCharacterID.ONE);
+				//新しいラベルに無いアニメーションを再生しないよう停止
+				animation.Play(-1, 0, AnimationManager.PlayMode.ONCE);
 				//前回のアイテムを消去
 				this.ListViewAnimations.SuspendLayout();
 				ListViewAnimations.Items.Clear();

@@ -402,7 +402,7 @@ namespace SoundNovelLiner {
 			project.SaveProject(file_name);
 			this.Cursor = Cursors.Default;
 			UpdateTitle();
-			if(project.is_edited) {
+			if(project.is_edited || project.setting.project_name != file_name) {
 				return false;
 			}
 			setting.AddRecentProjectEntry(file_name);
@@ -444,8 +444,10 @@ namespace SoundNovelLiner {
 				return;
 			}
 			ClosePage();
-			if(project.LoadProject(OpenFileDialogProject.FileName, true) && project.reading.is_edited) {
-				project.CreateReadingBorder(project.setting.space_border, project.setting.noise_border);
+			if(project.LoadProject(OpenFileDialogProject.FileName, true)) {
+				if(project.reading.is_edited) {
+					project.CreateReadingBorder(project.setting.space_border, project.setting.noise_border);
+				}
 				project.is_edited = true;
 			}
 			ReplaceProject(project);

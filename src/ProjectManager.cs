@@ -1551,6 +1551,7 @@ namespace SoundNovelLiner{
 					path_target = LoadEncryptedMp3(name);
 				}
 
+				byte[] old_data = sound.bgm_data;
 				FileStream fsr = new FileStream(path_target, FileMode.Open, FileAccess.Read);
 				sound.bgm_data = new byte[fsr.Length];
 				fsr.Read(sound.bgm_data, 0, sound.bgm_data.Length);
@@ -1560,6 +1561,7 @@ namespace SoundNovelLiner{
 				}
 
 				if(CreateBgm()==false){
+					sound.bgm_data = old_data;
 					string mes = "ファイル「"+name+"」は サポートしている音声ファイル(MP3)ではありません。";
 					Public.ShowError(mes, null);
 					throw new Exception("load failed.");
@@ -1620,12 +1622,14 @@ namespace SoundNovelLiner{
 					path_target = LoadEncryptedMp3(name);
 				}
 
+				byte[] old_data = reading.sound_data;
 				FileStream fsr = new FileStream(path_target, FileMode.Open, FileAccess.Read);
 				reading.sound_data = new byte[fsr.Length];
 				fsr.Read(reading.sound_data, 0, reading.sound_data.Length);
 				fsr.Close();
 
 				if(CreateReading()==false){
+					reading.sound_data = old_data;
 					string mes = "ファイル「"+name+"」は サポートしている音声ファイル(MP3)ではありません。";
 					Public.ShowError(mes, null);
 					throw new Exception("load failed.");
@@ -2690,6 +2694,9 @@ namespace SoundNovelLiner{
 			// ファイル破棄
 			if(System.IO.File.Exists(path_temp1)){
 				System.IO.File.Delete(path_temp1);
+			}
+			if(System.IO.File.Exists(path_temp2)){
+				System.IO.File.Delete(path_temp2);
 			}
 		}
 

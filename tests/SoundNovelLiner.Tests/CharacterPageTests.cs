@@ -116,6 +116,28 @@ namespace SoundNovelLiner.Tests
 		}
 
 		[Fact]
+		public void AMotionWithFewerAnimationsStopsTheChosenOneAndItsOwnPlays()
+		{
+			Ui.Run(() =>
+			{
+				FormMain main = Ui.Loaded();
+				FormCharacter page = Page(main);
+				Select(page, 3);
+				Render(page, 2);
+				string one = Ui.Copy("nolabel.mxo");
+				File.WriteAllText(one, "MXSTUB\nbones standard\nlabel 歩く 30 90\nfacekey 通常 0\nposekey 0\n");
+				Load(page, "ButtonCabinet_Click", one);
+				Render(page, 2);
+				ListView list = Ui.Get<ListView>(page, "ListViewAnimations");
+				Assert.Equal(new[] { "歩く" }, Array.ConvertAll(new ArrayList(list.Items).ToArray(), i => ((ListViewItem)i).Text));
+				Select(page, 0);
+				Render(page, 5);
+				Assert.Equal(35, MXView.PlayerGetCurrentFrame(0));
+				Ui.Close(main);
+			});
+		}
+
+		[Fact]
 		public void DragOnThePreviewTurnsRaisesAndMovesTheCamera()
 		{
 			Ui.Run(() =>

@@ -112,10 +112,13 @@ namespace SoundNovelLiner.Tests
 				PM.ProjectCharacterElem a = before.character.characters[0];
 				string[] labels = Labels(before);
 				string path = Path.Combine(dir, "作品.ycproj");
+				string[] temp = Directory.GetFiles(Path.GetTempPath());
 				Ui.Answer(new[] { path });
 				Ui.Click(main, "MenuItemSaveAs_Click");
+				Ui.Click(main, "MenuItemSave_Click");
 				AssertNoProgress();
 				Assert.True(File.Exists(path));
+				Assert.Equal(temp, Directory.GetFiles(Path.GetTempPath()));	// no archive or resource copy left behind
 				Assert.StartsWith("作品.ycproj - ", main.Text);
 
 				Ui.Click(main, "MenuItemNew_Click");
@@ -224,6 +227,30 @@ namespace SoundNovelLiner.Tests
 				Assert.Equal(2, work.sound.effects.Count);
 				Assert.Equal(handle, work.character.characters[0].handle);
 				Assert.NotNull(Ui.Get<UserControl>(main, "page"));
+
+				// a saved work without a reading empties it, and that is an edit
+				string empty = Path.Combine(dir, "empty.ycproj");
+				new ProjectManager().SaveProject(empty);
+				work.is_edited = false;
+				Ui.Answer(new[] { empty });
+				Ui.Click(main, "MenuItemOpenReadingSet_Click");
+				Assert.False(work.reading.is_edited);
+				Assert.Contains(" *", main.Text);
+				Ui.Close(main);
+			});
+		}
+
+		[Fact]
+		public void SaveAsOfAnUneditedWorkIntoAMissingFolderFailsAndListsNothing()
+		{
+			Ui.Run(() =>
+			{
+				FormMain main = Ui.NewMain();
+				string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "作品.ycproj");
+				Ui.Answer(new[] { path });
+				Ui.Click(main, "MenuItemSaveAs_Click");
+				Assert.Equal("作品ファイル「" + path + "」の保存に失敗しました。", Ui.messages[0]);
+				Assert.DoesNotContain(path, main.setting.GetRecentProjectEntry());
 				Ui.Close(main);
 			});
 		}

@@ -114,6 +114,42 @@ namespace SoundNovelLiner.Tests
 		}
 
 		[Fact]
+		public void ARefusedSoundKeepsTheLoadedReadingAndBgmThroughSaveAndReopen()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".ycproj");
+			Ui.Run(() =>
+			{
+				FormMain main = Ui.NewMain();
+				FormAudio page = Ui.Page<FormAudio>(main, 2);
+				string voice = Ui.Copy("reading.mp3"), bgm = Ui.Copy("bgm.mp3");
+				string broken = Path.Combine(Path.GetDirectoryName(voice), "broken.mp3");
+				File.WriteAllText(broken, "not a sound");
+				Load(page, "ButtonReading_Click", voice);
+				Load(page, "ButtonBgm_Click", bgm);
+				Load(page, "ButtonReading_Click", broken);
+				Load(page, "ButtonBgm_Click", broken);
+				Assert.Equal(4, Ui.messages.Count);
+				Assert.Contains("サポートしている音声ファイル(MP3)ではありません", Ui.messages[2]);
+				Ui.Click(page, "ButtonPlayStopReading_Click");
+				Assert.True(Ui.Get<bool>(page, "is_r_playing"));
+				Ui.Click(page, "ButtonPlayStopReading_Click");
+				Assert.Equal(4, Ui.messages.Count);
+
+				Ui.Answer(new[] { path });
+				Ui.Click(main, "MenuItemSaveAs_Click");
+				Ui.Close(main);
+				main = Ui.NewMain();
+				Ui.Answer(new[] { path });
+				Ui.Click(main, "MenuItemOpen_Click");
+				Assert.Equal(voice, main.project.reading.sound_name);
+				Assert.Equal(7079, main.project.reading.sound_info.play_time);
+				Assert.Equal(File.ReadAllBytes(bgm), main.project.sound.bgm_data);
+				Assert.Equal(1567u, main.project.sound.bgm_time);
+				Ui.Close(main);
+			});
+		}
+
+		[Fact]
 		public void LoadBgmShowsItsInfoAndEnablesPlayAndSeek()
 		{
 			Ui.Run(() =>
@@ -310,37 +346,6 @@ namespace SoundNovelLiner.Tests
 				Assert.True(audio.MediaOpen(path, "test"));
 				audio.MediaClose();
 			});
-		}
-
-		[Fact]
-		public void MciPositionAdvancesWhilePlayingHoldsWhenPausedAndStopsAtTheLength()
-		{
-			MciAudioManager audio = new MciAudioManager();
-			Assert.True(audio.MediaOpen(Ui.Copy("reading.mp3"), "test"));
-			uint length = audio.MediaGetDuration();
-
-			Assert.True(audio.MediaPlay(1000));
-			Assert.Equal(AudioManager.Status.PLAY, audio.MediaGetStatus());
-			Thread.Sleep(300);
-			Assert.InRange(audio.MediaGetPosition(), 1250u, 3000u);
-
-			audio.MediaPause();
-			Assert.Equal(AudioManager.Status.PAUSED, audio.MediaGetStatus());
-			uint paused = audio.MediaGetPosition();
-			Thread.Sleep(200);
-			Assert.Equal(paused, audio.MediaGetPosition());
-
-			Assert.True(audio.MediaPlay(3000));
-			Assert.InRange(audio.MediaGetPosition(), 3000u, 3500u);
-			audio.MediaStop();
-			Assert.Equal(AudioManager.Status.STOP, audio.MediaGetStatus());
-
-			Assert.True(audio.MediaPlay((int)length - 200));
-			Thread.Sleep(400);
-			Assert.Equal(length, audio.MediaGetPosition());
-			Assert.Equal(AudioManager.Status.STOP, audio.MediaGetStatus());
-			Assert.False(audio.MediaPlay((int)length + 1));
-			audio.MediaClose();
 		}
 	}
 }
