@@ -901,6 +901,7 @@ public void UpdateControls()
 	int w = part.icon_image.Width;
 	int h = part.icon_image.Height;
 	g.DrawImage(part.icon_image, rect, 0, 0, w, h, GraphicsUnit.Pixel, attributes);
+	g.Dispose();
 
 	// Image 0 is a darkened copy of the face_select part's icon, and part i goes to image i + 1.
 	// This lets a key's number index ImageListFace directly: 0 shows the default face and k shows
@@ -918,6 +919,7 @@ public void UpdateControls()
 		g = Graphics.FromImage(m);
 		g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 		g.DrawImage(part.icon_image, 0, 0, 64, 64);
+		g.Dispose();
 		ImageListFace.Images.Add(m);
 		ListViewFace.Items.Add(item);
 	}

@@ -573,10 +573,13 @@ namespace SoundNovelLiner
 
 				reading_audio.MediaSetVolume(project.sound.reading_volume);
 
-				// If play fails, the state stays stopped and neither the icon nor the Timer
-				// changes.
+				// If play fails, the media and its temp file are released, the state stays
+				// stopped and neither the icon nor the Timer changes.
 				if(!reading_audio.MediaPlay(r_play_position))
+				{
+					ReleaseAudioReading();
 					return;
+				}
 
 				ButtonPlayStopReading.ImageIndex = 1;
 				Timer.Enabled = true;
@@ -606,7 +609,10 @@ namespace SoundNovelLiner
 				bgm_audio.MediaSetVolume(project.sound.bgm_volume);
 
 				if(!bgm_audio.MediaPlay(b_play_position))
+				{
+					ReleaseAudioBgm();
 					return;
+				}
 			
 				ButtonPlayStopBgm.ImageIndex = 1;
 				Timer.Enabled = true;

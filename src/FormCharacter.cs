@@ -850,6 +850,7 @@ namespace SoundNovelLiner {
 			FormChangeParts form = new FormChangeParts(project);
 			if(form.ShowDialog() == DialogResult.OK) {
 				project.is_edited = true;
+				FormMain.NotifyEdit();
 			}
 			// Only the camera is refreshed here; this dialog does not call UpdateControls like the
 			// other dialogs do.

@@ -75,6 +75,8 @@ namespace SoundNovelLiner {
 			// Through a FileStream, as GDI+ under Mono takes the backslash path as one file name.
 			using (FileStream fs = new FileStream(name, FileMode.Create))
 				dst.Save(fs, System.Drawing.Imaging.ImageFormat.Bmp);
+			gr.Dispose();
+			dst.Dispose();
 		}
 
 		public FormExport(ProjectManager project) {
@@ -229,6 +231,8 @@ namespace SoundNovelLiner {
 					int errorBgm = EXAudioManagerWrapper.EXAudio.EncryptMp3(mp3_bgm);
 					if (errorVoice != 0 || errorBgm != 0) {
 						Public.ShowError("ファイルが作成出来ませんでした。" + ErrorCodeEncrypt, null);
+						// No package is made from mp3s that are not encrypted, and no completion is shown.
+						ok = false;
 					}
 
 					// mk mxp
@@ -244,7 +248,7 @@ namespace SoundNovelLiner {
 						}
 
 						// mk ycfp
-						if (CheckBoxMspp.Checked) {
+						if (CheckBoxMspp.Checked && ok) {
 							// AddFile with an empty directory keeps each file's own name at the
 							// zip root, so these temp names become the entry names in the package.
 							String upload_mxr = tempdir + @"\mxcontents.mxr";
@@ -278,9 +282,8 @@ namespace SoundNovelLiner {
 									zip.AddFile(upload_info, "");
 									zip.AddFile(mp3_voice, "");
 									zip.AddFile(mp3_bgm, "");
-									var str_out = new FileStream(project_name_mps_pp, FileMode.Create);
-									zip.Save(str_out);
-									str_out.Close();
+									using (var str_out = new FileStream(project_name_mps_pp, FileMode.Create))
+										zip.Save(str_out);
 								}
 							} catch (Exception ex) {
 								String text = "投稿ファイル「" + project_name_mps_pp + "」の書き出しに失敗しました。";
@@ -311,7 +314,7 @@ namespace SoundNovelLiner {
 						}
 
 						// mk ycfs
-						if (CheckBoxMsps.Checked) {
+						if (CheckBoxMsps.Checked && ok) {
 							// The smartphone package has no .mxr entry; it reuses the .ycfp temp
 							// names, which is possible because that branch deletes its files
 							// first.
@@ -340,9 +343,8 @@ namespace SoundNovelLiner {
 									zip.AddFile(upload_info, "");
 									zip.AddFile(mp3_voice, "");
 									zip.AddFile(mp3_bgm, "");
-									var str_out = new FileStream(project_name_mps_sp, FileMode.Create);
-									zip.Save(str_out);
-									str_out.Close();
+									using (var str_out = new FileStream(project_name_mps_sp, FileMode.Create))
+										zip.Save(str_out);
 								}
 							} catch (Exception ex) {
 								String text = "投稿ファイル「" + project_name_mps_sp + "」の書き出しに失敗しました。";
@@ -371,6 +373,7 @@ namespace SoundNovelLiner {
 
 				}
 				this.Cursor = Cursors.Arrow;
+				if (!ok) return;
 				MessageBox.Show("出力が完了しました。", caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				this.Close();
 			}

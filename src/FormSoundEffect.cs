@@ -87,7 +87,7 @@ namespace SoundNovelLiner
                 // item.
                 if (n == ListViewSounds.Items.Count)
                     item = new ListViewItem();
-                // The full path is kept in Text until loading succeeds, because the extension
+                // The full path is kept in Text until the load, because the extension
                 // check and the loader both need it; only the file name is shown afterwards.
                 item.Text = OpenFileDialogSe.FileNames[i];
 
@@ -95,9 +95,9 @@ namespace SoundNovelLiner
                     (Path.GetExtension(item.Text).ToLower() == ".sound");
                 bool success = ProjectManager.LoadSoundEffect(ref sound, item.Text,
                                                               isETducator);
+                item.Text = Path.GetFileName(item.Text);
                 if (success)
                 {
-                    item.Text = Path.GetFileName(item.Text);
                     item.Tag = sound;
                     if (n == ListViewSounds.Items.Count)
                         ListViewSounds.Items.Add(item);

@@ -262,21 +262,21 @@ namespace SoundNovelLiner
         }
 
         /// <summary>
-        /// Deletes every existing file listed in sound_names, then stops and closes any open media.
+        /// Stops and closes any open media, then deletes every existing file listed in sound_names.
         /// </summary>
         public void RemoveAllTemporaryMp3()
         {
+            if (audio.MediaIsPlayable())
+            {
+                audio.MediaStop();
+                audio.MediaClose();
+            }
             for (int i = 0; i < sound_names.Length; i++)
             {
                 if (System.IO.File.Exists(sound_names[i]))
                 {
                     System.IO.File.Delete(sound_names[i]);
                 }
-            }
-            if (audio.MediaIsPlayable())
-            {
-                audio.MediaStop();
-                audio.MediaClose();
             }
         }
 
@@ -639,8 +639,8 @@ namespace SoundNovelLiner
                  SetSeToComboBox(ComboBoxSound5, choose[4], true);
 
                  // PlaySoundComboBox reads sound_names at the combo index minus one, so the list
-                 // must be rebuilt in the new order once sounds is replaced. The old temporary
-                 // files are deleted and playback is closed first.
+                 // must be rebuilt in the new order once sounds is replaced. Playback is closed
+                 // and the old temporary files are deleted first.
                  RemoveAllTemporaryMp3();
                  sound_names = new String[sounds.Count];
                  for (int i = 0; i < sounds.Count; i++)

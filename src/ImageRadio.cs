@@ -67,6 +67,7 @@ namespace SoundNovelLiner
         {
             Brush brush = new SolidBrush( BackColor );
             e.Graphics.FillRectangle( brush, ClientRectangle );
+            brush.Dispose();
             // The base is reset only when the current index is outside its group's four slots, and
             // only if an image list is set.
             if ( ImageIndex < GetImageIndex() || ImageIndex > GetImageIndex() + 3 )
@@ -100,6 +101,8 @@ namespace SoundNovelLiner
             rectangle.Y += 2;
             rectangle.Height -= 2;
             e.Graphics.DrawString( Text, Font, fg_brush, rectangle, format );
+            fg_brush.Dispose();
+            format.Dispose();
         }
 
         private void ImageRadio_Layout( object sender, LayoutEventArgs e )

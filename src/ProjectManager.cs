@@ -386,11 +386,13 @@ namespace SoundNovelLiner{
 
 				if( MXView.CabinetGetLabelTotal(handle, false) == 0 ){
 					Public.ShowError("ファイル「"+name+"」にはアニメーション情報が含まれていません。", null);
+					MXView.ReleaseCabinet(handle);
 					throw new Exception();
 				}
 
 				if( MXView.CabinetIsStandardBone(handle)== false ){
 					Public.ShowError("ファイル「"+name+"」はボーンの構造が正しくありません。", null);
+					MXView.ReleaseCabinet(handle);
 					throw new Exception();
 				}
 
@@ -576,7 +578,7 @@ namespace SoundNovelLiner{
 				sbyte data_l = data[i*2];
 				sbyte data_r = data[i*2+1];
 
-				bool is_esc = (space_border > Math.Abs(data_l)) && (space_border > Math.Abs(data_r));
+				bool is_esc = (space_border > Math.Abs((int)data_l)) && (space_border > Math.Abs((int)data_r));
 
 				reading.exist_data[i] = is_esc ? (byte)0 : (byte)1;
 			}
@@ -999,6 +1001,7 @@ namespace SoundNovelLiner{
 				data = new byte[fsr.Length];
 				fsr.Read(data, 0, data.Length);
 				fsr.Close();
+				System.IO.File.Delete(path);
 
 				//キャラクター情報初期化(ファイルエラー用)
 
@@ -1788,14 +1791,12 @@ namespace SoundNovelLiner{
 			// ノード読み込み
 			while(reader.Read()){
 				if(reader.NodeType == XmlNodeType.EndElement){
-					// This closing name differs from the root written by SaveProject, so reading
-					// stops at the end of the document instead.
-					if(reader.LocalName == "AudioNovelMakerProject"){
+					if(reader.LocalName == "YomiCharaLinerProject"){
 						break;
 					}
 				}
 				if(reader.NodeType == XmlNodeType.Element){
-					if(reader.LocalName=="AudioNovelMakerProject" && is_reading_set==false ){
+					if(reader.LocalName=="YomiCharaLinerProject" && is_reading_set==false ){
 						if(reader.MoveToAttribute("version")){
 							setting.version = reader.Value;
 						}
@@ -2629,6 +2630,7 @@ namespace SoundNovelLiner{
 			string path_temp2 = System.IO.Path.GetTempPath() + System.IO.Path.GetRandomFileName() + ".ycproj";
 
 			// ファイル保存処理
+			FileStream fs_dat = null;
 			try{
 				using( FormProgress progress = new FormProgress(msg1, msg2, 5) ){
 					progress.SetProgress(0);
@@ -2636,7 +2638,7 @@ namespace SoundNovelLiner{
 					// 作品ファイル作成
 					XmlWriterSettings settings = new XmlWriterSettings();
 					MemoryStream ms_xml = new MemoryStream();
-					FileStream fs_dat = new FileStream(path_temp1, FileMode.Create );
+					fs_dat = new FileStream(path_temp1, FileMode.Create );
 					settings.ConformanceLevel = ConformanceLevel.Document;
 					settings.Indent = true;
 					XmlWriter writer = XmlWriter.Create(ms_xml, settings);
@@ -2692,6 +2694,9 @@ namespace SoundNovelLiner{
 			}
 
 			// ファイル破棄
+			if(fs_dat != null){
+				fs_dat.Close();
+			}
 			if(System.IO.File.Exists(path_temp1)){
 				System.IO.File.Delete(path_temp1);
 			}

@@ -56,13 +56,16 @@ namespace SoundNovelLiner
 						work = wave_data[ wave_id * 2 + 1];
 						if ( work > max )
 							max = work;
-						exist = exist_data[ wave_id++ ];
+						exist |= exist_data[ wave_id++ ];
 					}
 					else
 					{
-						// Columns past the reading time are drawn flat.
-						min = 0;
-						max = 0;
+						// Columns past the reading time are drawn flat; a column that holds samples keeps them.
+						if ( min > max )
+						{
+							min = 0;
+							max = 0;
+						}
 						break;
 					}
 				}
