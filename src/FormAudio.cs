@@ -504,10 +504,10 @@ namespace SoundNovelLiner
 
 			// The extension is lowered so ".SOUND" is also read as the .sound format.
 			string ext = Path.GetExtension(TextBoxReading.Text).ToLower();
-			bool is_who_sound = (ext == ".sound");
+			bool is_encrypted = (ext == ".sound");
 
 			// 朗読音声ファイルを読み込み
-			project.LoadReading(TextBoxReading.Text, is_who_sound);
+			project.LoadReading(TextBoxReading.Text, is_encrypted);
 
 			// 編集を通知
 			FormMain.NotifyEdit();
@@ -545,10 +545,10 @@ namespace SoundNovelLiner
 			Cursor = Cursors.WaitCursor;
 
 			string ext = Path.GetExtension(TextBoxBgm.Text).ToLower();
-			bool is_what_sound = (ext == ".sound");
+			bool is_encrypted = (ext == ".sound");
 
 			// BGMファイルを読み込み
-			project.LoadBgm(TextBoxBgm.Text, is_what_sound);
+			project.LoadBgm(TextBoxBgm.Text, is_encrypted);
 
 			// 編集を通知
 			FormMain.NotifyEdit();

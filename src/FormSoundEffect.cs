@@ -91,10 +91,10 @@ namespace SoundNovelLiner
                 // check and the loader both need it; only the file name is shown afterwards.
                 item.Text = OpenFileDialogSe.FileNames[i];
 
-                bool isETducator =
+                bool is_encrypted =
                     (Path.GetExtension(item.Text).ToLower() == ".sound");
                 bool success = ProjectManager.LoadSoundEffect(ref sound, item.Text,
-                                                              isETducator);
+                                                              is_encrypted);
                 item.Text = Path.GetFileName(item.Text);
                 if (success)
                 {
