@@ -68,11 +68,11 @@ namespace SoundNovelLiner{
 			screen_mode.is_edited = true;
 
 			// キャラクター
-			character.characters = new ProjectCharacterElem[2];
+			character.characters = new ProjectCharacterElem[(int)ProjectCharacterID.TOTAL];
 			character.count = 1;
-			for(int i=0; i<(int)character.characters.Length; i++){
+			for(int i=0; i<character.characters.Length; i++){
 				// あたり判定
-				character.characters[i].collisions = new ProjectCharacterCollision[4];
+				character.characters[i].collisions = new ProjectCharacterCollision[(int)ProjectEventParts.TOTAL];
 				// Collision volumes 0–3 are head, chest, hips and legs. Legs use both leg bones.
 				character.characters[i].collisions[0].bones = new BaseBoneID[1];
 				character.characters[i].collisions[1].bones = new BaseBoneID[1];
@@ -175,7 +175,7 @@ namespace SoundNovelLiner{
 		}
 
 		private void InitializeCharacterParts(ProjectCharacterID id){
-			for(int i=0; i<(int)character.characters[(int)id].parts.Length; i++){
+			for(int i=0; i<character.characters[(int)id].parts.Length; i++){
 				character.characters[(int)id].parts[i].Clear();
 			}
 		}
@@ -188,7 +188,7 @@ namespace SoundNovelLiner{
 			character.characters[(int)id].events = new ArrayList[(int)ProjectEventParts.TOTAL];
 			for(int i=0; i<(int)ProjectEventParts.TOTAL; i++){
 				character.characters[(int)id].events[i] = new ArrayList();
-				for(int j=0; j<5; j++){
+				for(int j=0; j<PROJECT_EVENT_TOTAL; j++){
 					ProjectCharacterEvent x = new ProjectCharacterEvent();
 					x.label_id = 0;
 					x.se_id = 0;
@@ -196,8 +196,8 @@ namespace SoundNovelLiner{
 					character.characters[(int)id].events[i].Add(x);
 				}
 			}
-			character.characters[(int)id].stand_events = new ProjectCharacterEvent[5];
-			for(int i=0; i<5; i++){
+			character.characters[(int)id].stand_events = new ProjectCharacterEvent[PROJECT_EVENT_TOTAL];
+			for(int i=0; i<PROJECT_EVENT_TOTAL; i++){
 				character.characters[(int)id].stand_events[i].label_id = 0;
 				character.characters[(int)id].stand_events[i].se_id = 0;
 				character.characters[(int)id].stand_events[i].rate = 0;
@@ -363,8 +363,7 @@ namespace SoundNovelLiner{
 		public void LoadMotion(string name, ProjectCharacterID id, bool is_preset){
 			// MXOファイルか否か
 
-			string ext = name;
-			if(!Public.ConfirmExtension(ext, new string[]{ ".mxo" }) ){
+			if(!Public.ConfirmExtension(name, new string[]{ ".mxo" }) ){
 				return;
 			}
 
@@ -472,8 +471,7 @@ namespace SoundNovelLiner{
 			char[] quotes_end = {'’', '≫', '〉', '”', '》', '」', '）', '＞', '］', '』', '】', '〕', '｝'};
 
 			// テキストファイルか否か
-			string ext = name;
-			if(!Public.ConfirmExtension(ext, new string[]{ ".txt" }) ){
+			if(!Public.ConfirmExtension(name, new string[]{ ".txt" }) ){
 				return;
 			}
 
@@ -535,9 +533,8 @@ namespace SoundNovelLiner{
 					num_lines += sentences.Count;
 				}
 
-				// Same limits as SUBTITLE_ERROR_LINES and SUBTITLE_ERROR_CHARS. Lines are counted
-				// after splitting into sentences.
-				if( num_lines > 5000 || num_chars > 10000 ){
+				// Lines are counted after splitting into sentences.
+				if( num_lines > SUBTITLE_ERROR_LINES || num_chars > SUBTITLE_ERROR_CHARS ){
 					Public.ShowError( "読み込めるテキストファイルの制限を超えています。読み込み可能なサイズは10,000文字、5,000行までです。", null);
 					throw new Exception();
 				}
@@ -632,7 +629,7 @@ namespace SoundNovelLiner{
 			uint left_time = 0;
 			// Starts at the last index so that, when no sample is voiced, the "last voiced index
 			// minus one" search below still has a position to scan back from.
-			uint left_area = (uint)GetReadingTime()-1;
+			uint left_area = GetReadingTime()-1;
 			bool is_before_exist = false;
 
 			bool is_prediction_failed = false;
@@ -781,16 +778,16 @@ namespace SoundNovelLiner{
 			// If the start now reaches past the end, the end is moved forward to the next point
 			// where speech turns into silence. Running off the end of the audio counts as failure.
 			if(line.end_time <= time){
-				byte kr = reading.exist_data [time];
-				byte jr;
+				byte prev_exist = reading.exist_data [time];
+				byte curr_exist;
 				uint i;
 				for(i = time + 1; i < GetReadingTime(); i++){
-					jr = reading.exist_data [i];
-					if((kr == 1) && (jr == 0)){
+					curr_exist = reading.exist_data [i];
+					if((prev_exist == 1) && (curr_exist == 0)){
 						result = SetSentenceEndTime(index, i);
 						break;
 					}
-					kr = jr;
+					prev_exist = curr_exist;
 				}
 				if(i==GetReadingTime()){
 					result = true;
@@ -800,16 +797,16 @@ namespace SoundNovelLiner{
 					if( ((ProjectSubtitleLine)subtitle.lines[index-1]).end_time >= time ){
 						// If the start now falls inside the previous line, that line's end is
 						// pulled back to the start of the silence before the new start.
-						byte kr = reading.exist_data [time-1];
-						byte jr;
+						byte prev_exist = reading.exist_data [time-1];
+						byte curr_exist;
 						uint i;
 						for(i=time - 2; i > 0 ; i--){
-							jr = reading.exist_data [i];
-							if((kr == 0) && (jr == 1)){
+							curr_exist = reading.exist_data [i];
+							if((prev_exist == 0) && (curr_exist == 1)){
 								result = SetSentenceEndTime(index - 1, i + 1);
 								break;
 							}
-							kr = jr;
+							prev_exist = curr_exist;
 						}
 						if( i == 0 ){
 							result = true;
@@ -848,16 +845,16 @@ namespace SoundNovelLiner{
 			line.end_time = time;
 			subtitle.lines[index] = line;
 			if(line.top_time >= time){
-				byte kr = reading.exist_data [time-1];
-				byte jr;
+				byte prev_exist = reading.exist_data [time-1];
+				byte curr_exist;
 				uint i;
 				for(i=time-2; i > 0 ; i--){
-					jr = reading.exist_data [i];
-					if((kr == 1) && (jr == 0)){
+					curr_exist = reading.exist_data [i];
+					if((prev_exist == 1) && (curr_exist == 0)){
 						result = SetSentenceTopTime(index, i+1);
 						break;
 					}
-					kr = jr;
+					prev_exist = curr_exist;
 				}
 				if(i == 0){
 					result = true;
@@ -865,16 +862,16 @@ namespace SoundNovelLiner{
 			}else{
 				if(index+1 < subtitle.lines.Count){
 					if(((ProjectSubtitleLine)subtitle.lines[index+1]).top_time <= time){
-						byte kr = reading.exist_data [time];
-						byte jr;
+						byte prev_exist = reading.exist_data [time];
+						byte curr_exist;
 						uint i;
 						for(i = time + 1; i < GetReadingTime(); i++){
-							jr = reading.exist_data [i];
-							if((kr == 0) && (jr == 1)){
+							curr_exist = reading.exist_data [i];
+							if((prev_exist == 0) && (curr_exist == 1)){
 								result = SetSentenceTopTime(index+1, i);
 								break;
 							}
-							kr = jr;
+							prev_exist = curr_exist;
 						}
 						if(i == GetReadingTime()){
 							result = true;
@@ -915,21 +912,21 @@ namespace SoundNovelLiner{
 		}
 
 		public void EditSubtitle(string[] lines, int pos){
-			ProjectSubtitleLine subtitle4org = (ProjectSubtitleLine)subtitle.lines[pos];
+			ProjectSubtitleLine org_subtitle = (ProjectSubtitleLine)subtitle.lines[pos];
 
 			subtitle.lines.RemoveAt(pos);
 
 			if(lines.Length > 0){
-				int read_time = (int)(subtitle4org.end_time - subtitle4org.top_time);
+				int read_time = (int)(org_subtitle.end_time - org_subtitle.top_time);
 
 				for(int i=lines.Length-1; i>=0; i--){
 					ProjectSubtitleLine new_subtitle = new ProjectSubtitleLine();
 
 					new_subtitle.line = lines[i];
-					new_subtitle.reader_id = subtitle4org.reader_id;
-					new_subtitle.predict_time = subtitle4org.predict_time;
-					new_subtitle.top_time = (uint)(subtitle4org.top_time + ((read_time*i)/lines.Length));
-					new_subtitle.end_time = (uint)(subtitle4org.top_time + ((read_time*(i+1))/lines.Length));
+					new_subtitle.reader_id = org_subtitle.reader_id;
+					new_subtitle.predict_time = org_subtitle.predict_time;
+					new_subtitle.top_time = (uint)(org_subtitle.top_time + ((read_time*i)/lines.Length));
+					new_subtitle.end_time = (uint)(org_subtitle.top_time + ((read_time*(i+1))/lines.Length));
 					subtitle.lines.Insert(pos, new_subtitle);
 				}
 			}
@@ -954,13 +951,12 @@ namespace SoundNovelLiner{
 		public bool LoadCharacter(string name, ProjectCharacterID id){
 			// Converts CCR to a temporary MXO and loads it as the model. It then reads root
 			// transforms, part lists with thumbnails and collision sizes, and merges any loaded
-			// motion. Every path returns false, including success and failure.
+			// motion. Success and a failed load return false; an unsupported extension returns true.
 			System.Reflection.Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
 
 			// CCRファイル / CCRXファイルか否か
 
-			string ext = name;
-			if( !Public.ConfirmExtension(ext, new string[]{ ".ccr", ".ccrx" } ) ){
+			if( !Public.ConfirmExtension(name, new string[]{ ".ccr", ".ccrx" } ) ){
 				return true;
 			}
 
@@ -1127,8 +1123,7 @@ namespace SoundNovelLiner{
 						// Parts without a thumbnail get the embedded placeholder image.
 						if(sz == 0){
 							// サムネイルが無かった場合
-							string nm = "SoundNovelLiner.resource.nothumbnail.png";
-							part.icon_image = new Bitmap(asm.GetManifestResourceStream(nm));
+							part.icon_image = new Bitmap(asm.GetManifestResourceStream("SoundNovelLiner.resource.nothumbnail.png"));
 						}else{
 							ba = new byte[sz];
 							if(i == body){
@@ -1232,13 +1227,13 @@ namespace SoundNovelLiner{
 				MXView.SetPlayControlChangePartsOff(0, MXView.CabinetGetFaceIndex(handle, i), false);
 			}
 
-			byte[] icon_name = new byte[32*32];
-			int icon_name_size = icon_name.Length;
-			byte[] icon_image = new byte[64*64];
-			int icon_image_size = icon_image.Length;
-			int icon_name_result = MXView.CabinetGetFaceTexture(handle, face, icon_name, icon_name_size, icon_image, icon_image_size);
+			byte[] texbuf = new byte[32*32];
+			int texbuf_size = texbuf.Length;
+			byte[] strbuf = new byte[64*64];
+			int strbuf_size = strbuf.Length;
+			int result = MXView.CabinetGetFaceTexture(handle, face, texbuf, texbuf_size, strbuf, strbuf_size);
 			int index = MXView.CabinetGetFaceIndex(handle, face);
-			MXView.SetPlayControlChangePartsOn(0, index, icon_name, icon_name_result, icon_image, false);
+			MXView.SetPlayControlChangePartsOn(0, index, texbuf, result, strbuf, false);
 		}
 
 		public void ShowCharacterParts(ProjectCharacterID id){
@@ -1278,20 +1273,20 @@ namespace SoundNovelLiner{
 		}
 
 		public int[] GetCharacterStandMotionIndices(ProjectCharacterID id){
-			int[] result = new int[5];
+			int[] result = new int[PROJECT_EVENT_TOTAL];
 			// Label ids are stored one higher than the label index. 0 means none and is returned
 			// as -1.
 			ProjectCharacterElem elem = character.characters[(int)id];
-			for(int i=0; i<5; i++){
+			for(int i=0; i<PROJECT_EVENT_TOTAL; i++){
 				result[i] = elem.stand_events[i].label_id - 1;
 			}
 			return result;
 		}
 
 		public int[] GetCharacterStandMotionRates(ProjectCharacterID id){
-			int[] result = new int[5];
+			int[] result = new int[PROJECT_EVENT_TOTAL];
 			ProjectCharacterElem elem = character.characters[(int)id];
-			for(int i=0; i<5; i++){
+			for(int i=0; i<PROJECT_EVENT_TOTAL; i++){
 				result[i] = elem.stand_events[i].rate;
 			}
 			return result;
@@ -1362,8 +1357,7 @@ namespace SoundNovelLiner{
 		public static Bitmap LoadPicture(string name){
 			// 画像ファイルか否か
 
-			string ext = name;
-			if(!Public.ConfirmExtension(ext, new string[]{ ".bmp", ".jpg", ".png" }) ){
+			if(!Public.ConfirmExtension(name, new string[]{ ".bmp", ".jpg", ".png" }) ){
 				return null;
 			}
 
@@ -1394,8 +1388,7 @@ namespace SoundNovelLiner{
 			
 			// 画像ファイルか否か
 
-			string ext = name;
-			if(!Public.ConfirmExtension(ext, new string[]{ ".bmp", ".jpg", ".png" }) ){
+			if(!Public.ConfirmExtension(name, new string[]{ ".bmp", ".jpg", ".png" }) ){
 				return;
 			}
 
@@ -1429,8 +1422,7 @@ namespace SoundNovelLiner{
 			
 			// 画像ファイルか否か
 
-			string ext = name;
-			if( !Public.ConfirmExtension(ext, new string[]{ ".bmp", ".jpg", ".png" } ) ){
+			if( !Public.ConfirmExtension(name, new string[]{ ".bmp", ".jpg", ".png" } ) ){
 				return;
 			}
 
@@ -1480,8 +1472,7 @@ namespace SoundNovelLiner{
 
 			// 音声ファイルか否か
 
-			string ext = name;
-			if(!Public.ConfirmExtension(ext, new string[]{ ".mp3", ".sound" } ) ){
+			if(!Public.ConfirmExtension(name, new string[]{ ".mp3", ".sound" } ) ){
 				return false;
 			}
 
@@ -1505,23 +1496,23 @@ namespace SoundNovelLiner{
 
 				// MP3デコード
 
-				uint fuero = EXAudio.OpenMp3(effect.sound_data, (uint)result);
-				if(fuero == 0){
+				uint mp3_handle = EXAudio.OpenMp3(effect.sound_data, (uint)result);
+				if(mp3_handle == 0){
 					string mes = "ファイル「"+name+"」は サポートしている音声ファイル(MP3)ではありません。";
 					Public.ShowError(mes, null);
 					throw new Exception("load failed.");
 				}
 
-				effect.sound_info.channels = (int)EXAudio.GetMp3Channels(fuero);
-				effect.sound_info.sampling_rate = (int)EXAudio.GetMp3SamplingRate(fuero);
-				effect.sound_info.bit_rate = (int)EXAudio.GetMp3BitRate(fuero);
-				effect.sound_info.play_time = (int)EXAudio.GetMp3PlayTime(fuero);
+				effect.sound_info.channels = (int)EXAudio.GetMp3Channels(mp3_handle);
+				effect.sound_info.sampling_rate = (int)EXAudio.GetMp3SamplingRate(mp3_handle);
+				effect.sound_info.bit_rate = (int)EXAudio.GetMp3BitRate(mp3_handle);
+				effect.sound_info.play_time = (int)EXAudio.GetMp3PlayTime(mp3_handle);
 				effect.is_encrypted = is_encrypted;
 
 				// 終了
 
-				if(fuero != 0){
-					EXAudio.CloseMp3(fuero);
+				if(mp3_handle != 0){
+					EXAudio.CloseMp3(mp3_handle);
 				}
 
 			}catch(Exception err){
@@ -1542,8 +1533,7 @@ namespace SoundNovelLiner{
 
 			// 音声ファイルか否か
 
-			string ext = name;
-			if(!Public.ConfirmExtension(ext, new string[]{ ".mp3", ".sound" } ) ){
+			if(!Public.ConfirmExtension(name, new string[]{ ".mp3", ".sound" } ) ){
 				return false;
 			}
 
@@ -1585,19 +1575,19 @@ namespace SoundNovelLiner{
 		private bool CreateBgm(){
 			// データ生成
 
-			uint fuero = EXAudio.OpenMp3(sound.bgm_data, (uint)sound.bgm_data.Length);
-			if(fuero == 0){
+			uint mp3_handle = EXAudio.OpenMp3(sound.bgm_data, (uint)sound.bgm_data.Length);
+			if(mp3_handle == 0){
 				return false;
 			}
 
 			// The 1 kHz decode length holds two bytes per frame. Halving it gives the playing time
 			// in milliseconds.
-			sound.bgm_time = EXAudio.Get1KHzMp3DecodeLength(fuero)/2;
-			sound.bgm_info.channels = (int)EXAudio.GetMp3Channels(fuero);
-			sound.bgm_info.sampling_rate = (int)EXAudio.GetMp3SamplingRate(fuero);
-			sound.bgm_info.bit_rate = (int)EXAudio.GetMp3BitRate(fuero);
-			sound.bgm_info.play_time = (int)EXAudio.GetMp3PlayTime(fuero);
-			EXAudio.CloseMp3(fuero);
+			sound.bgm_time = EXAudio.Get1KHzMp3DecodeLength(mp3_handle)/2;
+			sound.bgm_info.channels = (int)EXAudio.GetMp3Channels(mp3_handle);
+			sound.bgm_info.sampling_rate = (int)EXAudio.GetMp3SamplingRate(mp3_handle);
+			sound.bgm_info.bit_rate = (int)EXAudio.GetMp3BitRate(mp3_handle);
+			sound.bgm_info.play_time = (int)EXAudio.GetMp3PlayTime(mp3_handle);
+			EXAudio.CloseMp3(mp3_handle);
 
 			return true;
 		}
@@ -1613,8 +1603,7 @@ namespace SoundNovelLiner{
 
 			// 音声ファイルか否か
 
-			string ext = name;
-			if(!Public.ConfirmExtension(ext, new string[]{ ".mp3", ".sound" } ) ){
+			if(!Public.ConfirmExtension(name, new string[]{ ".mp3", ".sound" } ) ){
 				return false;
 			}
 
@@ -1668,21 +1657,21 @@ namespace SoundNovelLiner{
 
 		private bool CreateReading(){
 			// データ生成
-			uint fuero = EXAudio.OpenMp3(reading.sound_data, (uint)reading.sound_data.Length);
-			if(fuero == 0){
+			uint mp3_handle = EXAudio.OpenMp3(reading.sound_data, (uint)reading.sound_data.Length);
+			if(mp3_handle == 0){
 				return false;
 			}
 
 			// Stereo signed bytes at 1 kHz. GetReadingTime is half this length, so one frame per
 			// millisecond.
-			reading.wave_data = new sbyte[EXAudio.Get1KHzMp3DecodeLength(fuero)];
-			EXAudio.Decode1KHzMp3(fuero, reading.wave_data, (uint)reading.wave_data.Length);
+			reading.wave_data = new sbyte[EXAudio.Get1KHzMp3DecodeLength(mp3_handle)];
+			EXAudio.Decode1KHzMp3(mp3_handle, reading.wave_data, (uint)reading.wave_data.Length);
 
-			reading.sound_info.channels = (int)EXAudio.GetMp3Channels(fuero);
-			reading.sound_info.sampling_rate = (int)EXAudio.GetMp3SamplingRate(fuero);
-			reading.sound_info.bit_rate = (int)EXAudio.GetMp3BitRate(fuero);
-			reading.sound_info.play_time = (int)EXAudio.GetMp3PlayTime(fuero);
-			EXAudio.CloseMp3(fuero);
+			reading.sound_info.channels = (int)EXAudio.GetMp3Channels(mp3_handle);
+			reading.sound_info.sampling_rate = (int)EXAudio.GetMp3SamplingRate(mp3_handle);
+			reading.sound_info.bit_rate = (int)EXAudio.GetMp3BitRate(mp3_handle);
+			reading.sound_info.play_time = (int)EXAudio.GetMp3PlayTime(mp3_handle);
+			EXAudio.CloseMp3(mp3_handle);
 
 			// exist_data must match GetReadingTime. CreateReadingBorder and the timing code index
 			// it up to that length.
@@ -1767,7 +1756,7 @@ namespace SoundNovelLiner{
 
 		/// <summary>
 		/// Reads setting.xml in document order. Nested elements rely on state set by the element
-		/// before them. PictureElem uses target. CharacterElem moves set_animation forward.
+		/// before them. PictureElem uses target. CharacterElem moves set_character forward.
 		/// Collisions, face keys and events use the counters set by their parent elements. Changing
 		/// the save order would break loading. With is_reading_set, only Setting borders, Reading
 		/// and Subtitle are taken in.
@@ -1776,11 +1765,11 @@ namespace SoundNovelLiner{
 			// 読み込み状態変数の初期化
 			string target = "Unknown";
 			string target2 = "Unknown";
-			int motion_id = -1;
 			int set_animation = -1;
-			int set_animation_collisions = -1;
-			int set_animation_collision = -1;
-			int set_picture = -1;
+			int set_character = -1;
+			int set_collision = -1;
+			int set_collision_bone = -1;
+			int set_event = -1;
 			int set_stand_event = -1;
 			ProjectCharacterPartID set_parts_id = ProjectCharacterPartID.NONE;
 			ProjectEventParts set_events_id = ProjectEventParts.NONE;
@@ -1941,9 +1930,9 @@ namespace SoundNovelLiner{
 						}
 						// The play time is not saved; it is read again from the data, as CreateBgm does for the BGM.
 						if(effect.sound_data != null){
-							uint fuero = EXAudio.OpenMp3(effect.sound_data, (uint)effect.sound_data.Length);
-							effect.sound_info.play_time = (int)EXAudio.GetMp3PlayTime(fuero);
-							EXAudio.CloseMp3(fuero);
+							uint mp3_handle = EXAudio.OpenMp3(effect.sound_data, (uint)effect.sound_data.Length);
+							effect.sound_info.play_time = (int)EXAudio.GetMp3PlayTime(mp3_handle);
+							EXAudio.CloseMp3(mp3_handle);
 						}
 
 						sound.effects.Add(effect);
@@ -2044,17 +2033,17 @@ namespace SoundNovelLiner{
 					else if(reader.LocalName=="CharacterElem" && is_reading_set==false ){
 						// Each CharacterElem takes the next slot, starting from -1. A file with
 						// more elements than characters.Length fails on the array index.
-						set_animation++;
+						set_character++;
 						set_stand_event = -1;
-						motion_id = -1;
+						set_animation = -1;
 
 						if(reader.MoveToAttribute("model_name")){
-							character.characters[set_animation].model_name = reader.Value;
+							character.characters[set_character].model_name = reader.Value;
 						}
 						if(reader.MoveToAttribute("ccr_data")){
 							StreamPos pos = ParseStreamPos(reader.Value);
 							if( pos.length > 0 ){
-								character.characters[set_animation].ccr_data = LoadStreamData(data, pos);
+								character.characters[set_character].ccr_data = LoadStreamData(data, pos);
 							}
 						}
 						if(reader.MoveToAttribute("model_data")){
@@ -2063,64 +2052,64 @@ namespace SoundNovelLiner{
 								byte[] ba = LoadStreamData(data, pos);
 								IntPtr handle = MXView.LoadCabinetFromMemory(ba, ba.Length);
 
-								character.characters[set_animation].model_data = ba;
-								character.characters[set_animation].handle = handle;
+								character.characters[set_character].model_data = ba;
+								character.characters[set_character].handle = handle;
 							}
 						}
 						if(reader.MoveToAttribute("position_x")){
-							character.characters[set_animation].position.x = float.Parse(reader.Value);
+							character.characters[set_character].position.x = float.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("position_y")){
-							character.characters[set_animation].position.y = float.Parse(reader.Value);
+							character.characters[set_character].position.y = float.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("position_z")){
-							character.characters[set_animation].position.z = float.Parse(reader.Value);
+							character.characters[set_character].position.z = float.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("rotation_x")){
-							character.characters[set_animation].rotation.x = float.Parse(reader.Value);
+							character.characters[set_character].rotation.x = float.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("rotation_y")){
-							character.characters[set_animation].rotation.y = float.Parse(reader.Value);
+							character.characters[set_character].rotation.y = float.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("rotation_z")){
-							character.characters[set_animation].rotation.z = float.Parse(reader.Value);
+							character.characters[set_character].rotation.z = float.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("scaling_x")){
-							character.characters[set_animation].scaling.x = float.Parse(reader.Value);
+							character.characters[set_character].scaling.x = float.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("scaling_y")){
-							character.characters[set_animation].scaling.y = float.Parse(reader.Value);
+							character.characters[set_character].scaling.y = float.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("scaling_z")){
-							character.characters[set_animation].scaling.z = float.Parse(reader.Value);
+							character.characters[set_character].scaling.z = float.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("character_height")){
-							character.characters[set_animation].character_height = int.Parse(reader.Value);
+							character.characters[set_character].character_height = int.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("body_select")){
-							character.characters[set_animation].body_select = int.Parse(reader.Value);
+							character.characters[set_character].body_select = int.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("hair_select")){
-							character.characters[set_animation].hair_select = int.Parse(reader.Value);
+							character.characters[set_character].hair_select = int.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("face_select")){
-							character.characters[set_animation].face_select = int.Parse(reader.Value);
+							character.characters[set_character].face_select = int.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("acce_select")){
 							string[] buf = reader.Value.Split(',');
 							for(int i=0; i<buf.Length; i++){
-								character.characters[set_animation].acce_select.Add(int.Parse(buf[i]));
+								character.characters[set_character].acce_select.Add(int.Parse(buf[i]));
 							}
 						}
 						if(reader.MoveToAttribute("is_motion_edited")){
-							character.characters[set_animation].is_motion_edited = bool.Parse(reader.Value);
+							character.characters[set_character].is_motion_edited = bool.Parse(reader.Value);
 						}
 					}
 
 					else if(reader.LocalName=="CharacterMotions" && is_reading_set==false ){
 						progress.SetProgress(7);
 
-						object obj = character.characters[set_animation].motions[0];
+						object obj = character.characters[set_character].motions[0];
 						ProjectCharacterMotion motion = (ProjectCharacterMotion)obj;
 						if(reader.MoveToAttribute("motion_name")){
 							motion.motion_name = reader.Value;
@@ -2134,7 +2123,7 @@ namespace SoundNovelLiner{
 								motion.motion_data = LoadStreamData(data, pos);
 								motion.handle = MXView.LoadCabinetFromMemory(motion.motion_data, motion.motion_data.Length);
 
-								IntPtr handle = character.characters[set_animation].handle;
+								IntPtr handle = character.characters[set_character].handle;
 								// Merges only when the Character element said a model is loaded.
 								// Character is written before its CharacterElem children, so this
 								// flag is already known here.
@@ -2143,31 +2132,31 @@ namespace SoundNovelLiner{
 								}
 							}
 						}
-						character.characters[set_animation].motions[0] = motion;
+						character.characters[set_character].motions[0] = motion;
 					}
 
 					else if(reader.LocalName=="CharacterCollisions" && is_reading_set==false ){
-						set_animation_collisions++;
-						set_animation_collision = -1;
+						set_collision++;
+						set_collision_bone = -1;
 
 						int count = 0;
-						ProjectCharacterCollision[] tbl_collision = character.characters[set_animation].collisions;
+						ProjectCharacterCollision[] tbl_collision = character.characters[set_character].collisions;
 						if(reader.MoveToAttribute("size")){
-							tbl_collision[set_animation_collisions].size = int.Parse(reader.Value);
+							tbl_collision[set_collision].size = int.Parse(reader.Value);
 						}
 						if(reader.MoveToAttribute("count")){
 							count = int.Parse(reader.Value);
 						}
-						tbl_collision[set_animation_collisions].bones = new BaseBoneID[count];
+						tbl_collision[set_collision].bones = new BaseBoneID[count];
 					}
 
 					else if(reader.LocalName=="CharacterCollision" && is_reading_set==false ){
-						ProjectCharacterCollision[] tbl_collision = character.characters[set_animation].collisions;
-						BaseBoneID[] bones = tbl_collision[set_animation_collisions].bones;
+						ProjectCharacterCollision[] tbl_collision = character.characters[set_character].collisions;
+						BaseBoneID[] bones = tbl_collision[set_collision].bones;
 
-						set_animation_collision++;
+						set_collision_bone++;
 						if(reader.MoveToAttribute("bone")){
-							bones[set_animation_collision] = (BaseBoneID)(int.Parse(reader.Value));
+							bones[set_collision_bone] = (BaseBoneID)(int.Parse(reader.Value));
 						}
 					}
 
@@ -2175,12 +2164,12 @@ namespace SoundNovelLiner{
 						progress.SetProgress(8);
 
 						ProjectCharacterAnimation animation = new ProjectCharacterAnimation();
-						motion_id++;
+						set_animation++;
 						if(reader.MoveToAttribute("name")){
 							animation.name = reader.Value;
 						}
 						animation.face_keys = new ArrayList();
-						character.characters[set_animation].animations.Add(animation);
+						character.characters[set_character].animations.Add(animation);
 					}
 
 					else if(reader.LocalName=="CharacterFaceKey" && is_reading_set==false ){
@@ -2194,9 +2183,9 @@ namespace SoundNovelLiner{
 						if(reader.MoveToAttribute("number")){
 							key.number = int.Parse(reader.Value);
 						}
-						object obj = character.characters[set_animation].animations[motion_id];
+						object obj = character.characters[set_character].animations[set_animation];
 						ProjectCharacterAnimation animation = (ProjectCharacterAnimation)obj;
-						((ProjectCharacterAnimation)animation).face_keys.Add(key);
+						animation.face_keys.Add(key);
 					}
 					
 					else if(reader.LocalName=="CharacterParts" && is_reading_set==false ){
@@ -2224,7 +2213,7 @@ namespace SoundNovelLiner{
 							part.part_name = reader.Value;
 						}
 
-						character.characters[set_animation].parts[(int)set_parts_id].Add(part);
+						character.characters[set_character].parts[(int)set_parts_id].Add(part);
 					}
 
 					else if(reader.LocalName=="CharacterEventsReadingV" && is_reading_set==false ){
@@ -2249,7 +2238,7 @@ namespace SoundNovelLiner{
 
 					else if(reader.LocalName=="CharacterEventParts" && is_reading_set==false ){
 						set_events_id = ProjectEventParts.NONE;
-						set_picture = -1;
+						set_event = -1;
 						if(reader.MoveToAttribute("parts_name")){
 							set_events_id = GetCharacterEventParts(reader.Value);
 						}
@@ -2270,13 +2259,13 @@ namespace SoundNovelLiner{
 						if(target2=="CharacterEvents"){
 							// Each event-part group starts at -1 and overwrites the five prefilled
 							// entries in order. A sixth event would be out of range.
-							character.characters[set_animation].events[(int)set_events_id][++set_picture] = elem;
+							character.characters[set_character].events[(int)set_events_id][++set_event] = elem;
 						}else if(target2=="CharacterEventsReadingV"){
-							character.characters[set_animation].reading_event_v = elem;
+							character.characters[set_character].reading_event_v = elem;
 						}else if(target2=="CharacterEventsReadingN"){
-							character.characters[set_animation].reading_event_n = elem;
+							character.characters[set_character].reading_event_n = elem;
 						}else if(target2=="CharacterEventsStand"){
-							character.characters[set_animation].stand_events[++set_stand_event] = elem;
+							character.characters[set_character].stand_events[++set_stand_event] = elem;
 						}
 					}
 				}
@@ -2296,8 +2285,7 @@ namespace SoundNovelLiner{
 				msg2 = "作品ファイルから朗読データを取り出しています。";
 			}
 
-			string ext = name;
-			if( !Public.ConfirmExtension(ext, new string[]{ ".ycproj" }) ){
+			if( !Public.ConfirmExtension(name, new string[]{ ".ycproj" }) ){
 				return false;
 			}
 
@@ -2476,7 +2464,7 @@ namespace SoundNovelLiner{
 				writer.WriteStartElement("CharacterEventsStand");
 				// Always exactly five stand events and five events per part, matching the fixed
 				// sizes set up in InitializeCharacterEvent.
-				for(int j=0; j<5; j++){
+				for(int j=0; j<PROJECT_EVENT_TOTAL; j++){
 					SaveProjectCharacterEvent(writer, data, elem.stand_events[j]);
 				}
 				writer.WriteEndElement();
@@ -2485,7 +2473,7 @@ namespace SoundNovelLiner{
 				for(int j=0; j<(int)ProjectEventParts.TOTAL; j++){
 					writer.WriteStartElement("CharacterEventParts");
 					XmlWrite(writer, "parts_name", tbl_character_event_parts_name[j]);
-					for(int k=0; k<5; k++){
+					for(int k=0; k<PROJECT_EVENT_TOTAL; k++){
 						ProjectCharacterEvent ev = (ProjectCharacterEvent)elem.events[j][k];
 						SaveProjectCharacterEvent(writer, data, ev);
 					}
@@ -2936,7 +2924,7 @@ namespace SoundNovelLiner{
 			int elem_num_point = 0;
 			int elem_num_text = split_text.strings.Count;
 			int elem_num_timing = split_text.timings.Count;
-			Size screen_mode = GetScreenModeSize(mode_id);
+			Size screen_size = GetScreenModeSize(mode_id);
 			Vector3D org_pos = setting.camera.position;
 
 			ProjectCharacterElem elem = character.characters[(int)ProjectCharacterID.ONE];
@@ -2967,15 +2955,15 @@ namespace SoundNovelLiner{
 
 			bw_info.Write(4);
 			bw_info.Write(2);
-			bw_info.Write(screen_mode.Width);
-			bw_info.Write(screen_mode.Height);
-			bw_info.Write((float)org_pos.x);
-			bw_info.Write((float)org_pos.y);
-			bw_info.Write((float)org_pos.z);
+			bw_info.Write(screen_size.Width);
+			bw_info.Write(screen_size.Height);
+			bw_info.Write(org_pos.x);
+			bw_info.Write(org_pos.y);
+			bw_info.Write(org_pos.z);
 
-			string se_name = System.IO.Path.GetFileNameWithoutExtension(sound.bgm_name);//ファイル拡張子は無しで返す(viewerがMP3を使うため)
+			string bgm_name = System.IO.Path.GetFileNameWithoutExtension(sound.bgm_name);//ファイル拡張子は無しで返す(viewerがMP3を使うため)
 			this.WriteStreamPos(bw_info, StreamWriteData(ms_data, sound.bgm_data));
-			this.WriteStreamPos(bw_info, StreamWriteString(ms_data, se_name));
+			this.WriteStreamPos(bw_info, StreamWriteString(ms_data, bgm_name));
 			bw_info.Write((int)this.sound.bgm_time);
 			bw_info.Write(sound.reading_volume);
 			bw_info.Write(sound.bgm_volume);
@@ -3124,9 +3112,9 @@ namespace SoundNovelLiner{
 
 		public void WriteMXViewReading(BinaryWriter bw_info, MemoryStream ms_data){
 			// 朗読
-			string se_name = System.IO.Path.GetFileNameWithoutExtension(reading.sound_name);
+			string reading_name = System.IO.Path.GetFileNameWithoutExtension(reading.sound_name);
 			WriteStreamPos(bw_info, StreamWriteData(ms_data, reading.sound_data));
-			WriteStreamPos(bw_info, StreamWriteString(ms_data, se_name));
+			WriteStreamPos(bw_info, StreamWriteString(ms_data, reading_name));
 			bw_info.Write(reading.wave_data.Length / 2);
 			bw_info.Write(0);
 		}
@@ -3196,15 +3184,15 @@ namespace SoundNovelLiner{
 
 				bw_info.Write(elem.reading_event_v.label_id-1);
 				bw_info.Write(elem.reading_event_n.label_id-1);
-				bw_info.Write((float)elem.position.x);
-				bw_info.Write((float)elem.position.y);
-				bw_info.Write((float)elem.position.z);
-				bw_info.Write((float)elem.rotation.x);
-				bw_info.Write((float)elem.rotation.y);
-				bw_info.Write((float)elem.rotation.z);
-				bw_info.Write((float)elem.scaling.x);
-				bw_info.Write((float)elem.scaling.y);
-				bw_info.Write((float)elem.scaling.z);
+				bw_info.Write(elem.position.x);
+				bw_info.Write(elem.position.y);
+				bw_info.Write(elem.position.z);
+				bw_info.Write(elem.rotation.x);
+				bw_info.Write(elem.rotation.y);
+				bw_info.Write(elem.rotation.z);
+				bw_info.Write(elem.scaling.x);
+				bw_info.Write(elem.scaling.y);
+				bw_info.Write(elem.scaling.z);
 			}
 		}
 
@@ -3270,7 +3258,7 @@ namespace SoundNovelLiner{
 			ProjectCharacterElem elem = character.characters[0];
 			for(int i=0; i<elem.collisions.Length; i++){
 				for(int j=0; j<elem.collisions[i].bones.Length; j++){
-					bw_info.Write((uint)(int)elem.collisions[i].bones[j]);
+					bw_info.Write((uint)elem.collisions[i].bones[j]);
 					bw_info.Write((uint)elem.collisions[i].size);
 					bw_info.Write((uint)i);
 				}
@@ -3346,7 +3334,7 @@ namespace SoundNovelLiner{
 		public void WriteMXViewPreviewPictureResource(BinaryWriter bw_info, MemoryStream ms_data, string path, string name, bool is_inside_fit, bool is_front){
 			Assembly asm = Assembly.GetExecutingAssembly();
 			Bitmap pic = new Bitmap(asm.GetManifestResourceStream("SoundNovelLiner.resource."+path));
-			WriteMXViewPictureElem(bw_info, ms_data, pic, name, is_inside_fit, (is_front==true)?true:false);
+			WriteMXViewPictureElem(bw_info, ms_data, pic, name, is_inside_fit, is_front);
 		}
 
 		public void WriteMXViewPreviewPicture(BinaryWriter bw_info, MemoryStream ms_data){
@@ -3357,14 +3345,14 @@ namespace SoundNovelLiner{
 			WriteMXViewPreviewPictureResource(bw_info, ms_data, "mask.png", "mask.png", false, true);
 
 			if(picture.title.bitmap != null){
-				ProjectPictureElem elem = (ProjectPictureElem)picture.title;
+				ProjectPictureElem elem = picture.title;
 				WriteMXViewPictureElem(bw_info, ms_data, elem.bitmap, elem.picture_name, true, true);
 			}else{
 				WriteMXViewPreviewPictureResource(bw_info, ms_data, "mask.png", "mask.png", true, true);
 			}// +1
 
 			if(picture.bg.bitmap != null){
-				ProjectPictureElem elem = (ProjectPictureElem)picture.bg;
+				ProjectPictureElem elem = picture.bg;
 				WriteMXViewPictureElem(bw_info, ms_data, elem.bitmap, elem.picture_name, false, false);
 			}else{
 				WriteMXViewPreviewPictureResource(bw_info, ms_data, "mask.png", "mask.png", false, false);
