@@ -189,8 +189,8 @@ namespace SoundNovelLiner
 
 		private void PanelLineInfo_Paint(object sender, PaintEventArgs e)
 		{
-			Pen lightAppleGreen1_pen = new Pen(Color.FromArgb(0, 0, 0));
-			e.Graphics.DrawLine(lightAppleGreen1_pen,
+			Pen border_pen = new Pen(Color.FromArgb(0, 0, 0));
+			e.Graphics.DrawLine(border_pen,
 				PanelLineInfo.Width - 1, 0,
 				PanelLineInfo.Width - 1, PanelLineInfo.Height);
 		}
@@ -312,11 +312,11 @@ namespace SoundNovelLiner
 			// ポーズテーブル
 			if (IsUsePose())
 			{
-				int pos_pixcel = (int)((HScrollBarTimeline.Value) * tbl_scale[plot_scale]);
+				int pos_pixel = (int)((HScrollBarTimeline.Value) * tbl_scale[plot_scale]);
 
 				// Dots every 10 px, phased by the scroll position so they move with the timeline,
 				// stopping at the shaded end.
-				for (int i = 10 - pos_pixcel % 10; i < label_end && i < panel_width; i += 10)
+				for (int i = 10 - pos_pixel % 10; i < label_end && i < panel_width; i += 10)
 				{
 					g.FillRectangle(
 						shadow,
@@ -390,7 +390,7 @@ namespace SoundNovelLiner
 		/// A lower index means more pixels per ms. The scroll bar is recomputed because the visible
 		/// span in ms changes.
 		/// </summary>
-		private void ToolStripButtonZomIn_Click(object sender, EventArgs e)
+		private void ToolStripButtonZoomIn_Click(object sender, EventArgs e)
 		{
 			if (plot_scale > 0)
 				plot_scale--;
@@ -604,10 +604,10 @@ namespace SoundNovelLiner
 			int textureTableSize = metaScoreTextureTable.Length;
 			byte[] metaScorePartConfig = new byte[4096];
 			int metaScorePartConfigSize = metaScorePartConfig.Length;
-			int face = MXViewManagerWrapper.MXView.CabinetGetFaceTexture(handle, number, metaScoreTextureTable, textureTableSize, metaScorePartConfig, metaScorePartConfigSize);
+			int result = MXViewManagerWrapper.MXView.CabinetGetFaceTexture(handle, number, metaScoreTextureTable, textureTableSize, metaScorePartConfig, metaScorePartConfigSize);
 			int faceIndex = MXViewManagerWrapper.MXView.CabinetGetFaceIndex(handle, number);
 			// 表情パーツを表示
-			MXViewManagerWrapper.MXView.SetPlayControlChangePartsOn(0, faceIndex, metaScoreTextureTable, face, metaScorePartConfig, false);
+			MXViewManagerWrapper.MXView.SetPlayControlChangePartsOn(0, faceIndex, metaScoreTextureTable, result, metaScorePartConfig, false);
 		}
 
 		/// <summary>
@@ -841,9 +841,8 @@ namespace SoundNovelLiner
 			}
 			else
 			{
-				RangeSelect r = GetMouseOverFace(x, y);
-				mouseOverFace = r;
-				if (r != null && mouseOverFace.index > 0)
+				mouseOverFace = GetMouseOverFace(x, y);
+				if (mouseOverFace != null && mouseOverFace.index > 0)
 				{
 					PanelTimeline.Cursor = Cursors.Hand;
 				}
@@ -1077,7 +1076,7 @@ public void UpdateControls()
 				SolidBrush exp_e_brush = new SolidBrush(Color.FromArgb(255,255,160));
 				Pen exp_outline_pen = new Pen(Color.FromArgb(127,135,155), 2);
 				int expy = GetPosFace();
-				int expy2 = 80;
+				int expy2 = PLOTAREA_FACE_LEN;
 				SolidBrush exp_brush = is_selected ? exp_e_brush : exp_s_brush;
 				g.FillRectangle(exp_brush, x0, expy + 3, x1 - x0 - 3, expy2 - 6);
 				g.DrawRectangle(exp_outline_pen, x0, expy + 3, x1 - x0 - 3, expy2 - 6);
@@ -1139,7 +1138,7 @@ public void UpdateControls()
 		private void PanelTimeline_DragOver(object sender, DragEventArgs e)
 		{
 			Point p = PanelTimeline.PointToClient(new Point(e.X, e.Y));
-			if (p.Y >= GetPosFace() && p.Y < GetPosFace() + 80)
+			if (p.Y >= GetPosFace() && p.Y < GetPosFace() + PLOTAREA_FACE_LEN)
 			{
 				ProjectManager.LabelInfo label = (ProjectManager.LabelInfo)labels[animation_id];
 				int end = (label.end - label.top) * 1000 / 30 - 1;
@@ -1286,12 +1285,12 @@ public void UpdateControls()
 
 			// Copy, cut and delete need a selection. Paste is offered only when nothing is
 			// selected and the clipboard is not empty.
-			bool can_face_paste = (selected_faces.Count > 0);
-			bool can_face_clip = (clipped_items.Count > 0);
+			bool has_selection = (selected_faces.Count > 0);
+			bool has_clipped = (clipped_items.Count > 0);
 
 			// If the only key is key 0 with number 0, cut and delete are disabled, since deleting
 			// it would just add an unset key back.
-			bool need_no_faceface = false;
+			bool is_only_unset_key = false;
 			if (animations[animation_id].face_keys.Count == 1 && selected_faces.Count == 1)
 			{
 				SelectedElem elem = (SelectedElem)selected_faces[0];
@@ -1300,7 +1299,7 @@ public void UpdateControls()
 					object o = animations[animation_id].face_keys[elem.index];
 					ProjectManager.ProjectCharacterFaceKey faceKey = (ProjectManager.ProjectCharacterFaceKey)o;
 					if (faceKey.number == 0)
-						need_no_faceface = true;
+						is_only_unset_key = true;
 				}
 			}
 
@@ -1324,10 +1323,10 @@ public void UpdateControls()
 			ContextMenuStripFace.Items.Add(pastefaceToolStripMenu);
 			ContextMenuStripFace.Items.Add(deletefaceToolStripMenu);
 
-			copyfaceToolStripMenu.Enabled = can_face_paste;
-			cutfaceToolStripMenu.Enabled = (can_face_paste && !need_no_faceface);
-			deletefaceToolStripMenu.Enabled = (can_face_paste && !need_no_faceface);
-			pastefaceToolStripMenu.Enabled = can_face_paste ? false : can_face_clip;
+			copyfaceToolStripMenu.Enabled = has_selection;
+			cutfaceToolStripMenu.Enabled = (has_selection && !is_only_unset_key);
+			deletefaceToolStripMenu.Enabled = (has_selection && !is_only_unset_key);
+			pastefaceToolStripMenu.Enabled = has_selection ? false : has_clipped;
 
 
 			// With one key selected, a face item replaces that key's face. With none selected, it
@@ -1336,9 +1335,6 @@ public void UpdateControls()
 			{
 				ContextMenuStripFace.Items.Add("-");
 
-				int n = 0;
-				ProjectManager.ProjectCharacterElem body = project.character.characters[n];
-				ArrayList faces = body.parts[(int)ProjectManager.ProjectCharacterPartID.FACE];
 				for (int i = 0; i < GetPartCount(); i++)
 				{
 					ProjectManager.ProjectCharacterPart part = GetPart(i);
@@ -1514,7 +1510,7 @@ public void UpdateControls()
 			ProjectManager.LabelInfo label = (ProjectManager.LabelInfo)labels[animation_id];
 			int end = (label.end - label.top) * 1000 / 30 - 1;
 
-			bool togo_head = false;
+			bool is_key_found = false;
 			for (int i = animations[animation_id].face_keys.Count - 1; i >= 0; --i)
 			{
 				object o = animations[animation_id].face_keys[i];
@@ -1523,12 +1519,12 @@ public void UpdateControls()
 					continue;
 				if (play_position > faceKey.time + (is_playing ? 500 : 0))
 				{
-					togo_head = true;
+					is_key_found = true;
 					SetPlayPosition(faceKey.time);
 					break;
 				}
 			}
-			if (!togo_head)
+			if (!is_key_found)
 			{
 				ToolStripButtonTop_Click(sender, e);
 			}
@@ -1584,7 +1580,7 @@ public void UpdateControls()
 			ProjectManager.LabelInfo label = (ProjectManager.LabelInfo)labels[animation_id];
 			int end = (label.end - label.top) * 1000 / 30 - 1;
 
-			bool togo_end = false;
+			bool is_key_found = false;
 			for (int i = 0; i < animations[animation_id].face_keys.Count; ++i)
 			{
 				object o = animations[animation_id].face_keys[i];
@@ -1593,12 +1589,12 @@ public void UpdateControls()
 					continue;
 				if (play_position < faceKey.time)
 				{
-					togo_end = true;
+					is_key_found = true;
 					SetPlayPosition(faceKey.time);
 					break;
 				}
 			}
-			if (!togo_end)
+			if (!is_key_found)
 			{
 				ToolStripButtonEnd_Click(sender, e);
 			}
@@ -1668,7 +1664,7 @@ public void UpdateControls()
 			}
 			// If it crosses the right edge, the view scrolls so it sits 10 px from the left. At
 			// scale 1/3 that is 30 ms before it.
-			if (old_time_pp < (int)PanelTimeline.Width && new_time_pp >= (int)PanelTimeline.Width)
+			if (old_time_pp < PanelTimeline.Width && new_time_pp >= PanelTimeline.Width)
 			{
 				int position = (int)(play_position - 10.0f / tbl_scale[plot_scale]);
 				if (position < 0) position = 0;
@@ -1763,7 +1759,7 @@ public void UpdateControls()
 		private System.Windows.Forms.ToolStripButton ToolStripButtonPlayAndStop;
 		private System.Windows.Forms.ToolStripButton ToolStripButtonNext;
 		private System.Windows.Forms.ToolStripButton ToolStripButtonEnd;
-		private System.Windows.Forms.ToolStripButton ToolStripButtonZomIn;
+		private System.Windows.Forms.ToolStripButton ToolStripButtonZoomIn;
 		private System.Windows.Forms.ToolStripButton ToolStripButtonZoomOut;
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
@@ -1823,7 +1819,7 @@ public void UpdateControls()
 			this.ToolStripButtonPlayAndStop = new System.Windows.Forms.ToolStripButton();
 			this.ToolStripButtonNext = new System.Windows.Forms.ToolStripButton();
 			this.ToolStripButtonEnd = new System.Windows.Forms.ToolStripButton();
-			this.ToolStripButtonZomIn = new System.Windows.Forms.ToolStripButton();
+			this.ToolStripButtonZoomIn = new System.Windows.Forms.ToolStripButton();
 			this.ToolStripButtonZoomOut = new System.Windows.Forms.ToolStripButton();
 			this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
 			this.toolStripSeparator3 = new System.Windows.Forms.ToolStripSeparator();
@@ -2102,7 +2098,7 @@ public void UpdateControls()
 			// 
 			// ContextMenuStripFace
 			// 
-			this.ContextMenuStripFace.Name = "ContextMenuStripBg";
+			this.ContextMenuStripFace.Name = "ContextMenuStripFace";
 			this.ContextMenuStripFace.Size = new System.Drawing.Size(61, 4);
 			this.ContextMenuStripFace.Opening += new System.ComponentModel.CancelEventHandler(this.ContextMenuStripFace_Opening);
 			// 
@@ -2126,7 +2122,7 @@ public void UpdateControls()
 			this.ToolStripButtonPlayAndStop,
 			this.ToolStripButtonNext,
 			this.ToolStripButtonEnd,
-			this.ToolStripButtonZomIn,
+			this.ToolStripButtonZoomIn,
 			this.ToolStripButtonZoomOut,
 			this.toolStripSeparator2,
 			this.toolStripSeparator3});
@@ -2217,16 +2213,16 @@ public void UpdateControls()
 			this.ToolStripButtonEnd.Text = "最後に移動";
 			this.ToolStripButtonEnd.Click += new System.EventHandler(this.ToolStripButtonEnd_Click);
 			// 
-			// ToolStripButtonZomIn
+			// ToolStripButtonZoomIn
 			// 
-			this.ToolStripButtonZomIn.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
-			this.ToolStripButtonZomIn.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-			this.ToolStripButtonZomIn.Image = global::SoundNovelLiner.Properties.Resources._27_表示を拡大する;
-			this.ToolStripButtonZomIn.ImageTransparentColor = System.Drawing.Color.Magenta;
-			this.ToolStripButtonZomIn.Name = "ToolStripButtonZomIn";
-			this.ToolStripButtonZomIn.Size = new System.Drawing.Size(23, 22);
-			this.ToolStripButtonZomIn.Text = "タイムラインの表示を拡大します。";
-			this.ToolStripButtonZomIn.Click += new System.EventHandler(this.ToolStripButtonZomIn_Click);
+			this.ToolStripButtonZoomIn.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
+			this.ToolStripButtonZoomIn.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+			this.ToolStripButtonZoomIn.Image = global::SoundNovelLiner.Properties.Resources._27_表示を拡大する;
+			this.ToolStripButtonZoomIn.ImageTransparentColor = System.Drawing.Color.Magenta;
+			this.ToolStripButtonZoomIn.Name = "ToolStripButtonZoomIn";
+			this.ToolStripButtonZoomIn.Size = new System.Drawing.Size(23, 22);
+			this.ToolStripButtonZoomIn.Text = "タイムラインの表示を拡大します。";
+			this.ToolStripButtonZoomIn.Click += new System.EventHandler(this.ToolStripButtonZoomIn_Click);
 			// 
 			// ToolStripButtonZoomOut
 			// 

@@ -203,7 +203,7 @@ namespace SoundNovelLiner
         {
             // Only the body passes true here, matching the refresh flag UpdateChangeParts uses for
             // the body.
-            bool update_no = (parts_index == CHANGE_PARTS_INDEX_BODY) ? true : false;
+            bool refresh = (parts_index == CHANGE_PARTS_INDEX_BODY) ? true : false;
 
             // マルチキャラクター廃止
             int character_id = 0;
@@ -215,19 +215,19 @@ namespace SoundNovelLiner
             // before indexing. An unknown parts_index leaves -1 and the indexer below fails.
             if(parts_index == CHANGE_PARTS_INDEX_BODY)
             {
-                tex_parts_index = 1;
+                tex_parts_index = (int)ProjectManager.ProjectCharacterPartID.BODY;
             }            
             else if(parts_index == CHANGE_PARTS_INDEX_HAIR)
             {
-                tex_parts_index = 0;
+                tex_parts_index = (int)ProjectManager.ProjectCharacterPartID.HAIR;
             }
             else if (parts_index == CHANGE_PARTS_INDEX_FACE)
             {
-                tex_parts_index = 3;
+                tex_parts_index = (int)ProjectManager.ProjectCharacterPartID.FACE;
             }
             else if (parts_index == CHANGE_PARTS_INDEX_ACCESSORY)
             {
-                tex_parts_index = 2;
+                tex_parts_index = (int)ProjectManager.ProjectCharacterPartID.ACCESSORIES;
             }
 
             ArrayList cp = character.parts[tex_parts_index];
@@ -235,7 +235,7 @@ namespace SoundNovelLiner
             // panel is built from the same list.
             for (int i = 0; i < cp.Count; ++i)
             {
-                MXView.SetPlayControlChangePartsOff(character_id, GetChangePartsId(parts_index, i), update_no);
+                MXView.SetPlayControlChangePartsOff(character_id, GetChangePartsId(parts_index, i), refresh);
             }
         }
 
@@ -247,7 +247,7 @@ namespace SoundNovelLiner
          public void UpdateChangeParts(FlowLayoutPanel panel, int parts_index)
         {
             // アクセサリだけ複数選択可
-            bool update_no = (parts_index == CHANGE_PARTS_INDEX_ACCESSORY) ? false : true;
+            bool is_single_select = (parts_index == CHANGE_PARTS_INDEX_ACCESSORY) ? false : true;
             bool refresh = (parts_index == CHANGE_PARTS_INDEX_BODY) ? true : false;
 
             // バッファサイズ入れとく
@@ -266,7 +266,7 @@ namespace SoundNovelLiner
             for (int i = 0; i < panel.Controls.Count; ++i)
             {
                 // どっちか
-                if (update_no)
+                if (is_single_select)
                 {
                     // Single-select panels hold only RadioButtons and the accessory panel only
                     // CheckBoxes. A mismatched panel and parts_index makes this cast throw.
@@ -309,7 +309,7 @@ namespace SoundNovelLiner
             MXView.DrawHwnd(is_loaded, PanelStage.Handle, x, y, 0, 0, PanelStage.Width, PanelStage.Height);
         }
 
-        int[] select_parts = new int[4];
+        int[] select_parts = new int[CHANGE_PARTS_INDEX_TOTAL];
         private CameraControl camera = new CameraControl();
 
         /// <summary>
@@ -327,10 +327,10 @@ namespace SoundNovelLiner
             ProjectManager.ProjectCharacterElem character = this.project.character.characters[character_id];
             // Storage order in character.parts is hair, body, accessory, face, which differs from
             // the CHANGE_PARTS_INDEX order.
-            ArrayList part_hair = character.parts[0];            
-            ArrayList part_body = character.parts[1];
-            ArrayList part_accessory = character.parts[2];
-            ArrayList part_face = character.parts[3];
+            ArrayList part_hair = character.parts[(int)ProjectManager.ProjectCharacterPartID.HAIR];            
+            ArrayList part_body = character.parts[(int)ProjectManager.ProjectCharacterPartID.BODY];
+            ArrayList part_accessory = character.parts[(int)ProjectManager.ProjectCharacterPartID.ACCESSORIES];
+            ArrayList part_face = character.parts[(int)ProjectManager.ProjectCharacterPartID.FACE];
 
             // 各パーツ生成
             UpdatePartsList(FlowLayoutPanelBody, ImageListBody, part_body, false);

@@ -259,7 +259,7 @@ namespace SoundNovelLiner.Tests
 
 					Ui.Click(form, "ToolStripButtonTop_Click");
 					Assert.NotNull(Ui.Call(form, "GetMouseOverFace", 805, 130));
-					Ui.Click(form, "ToolStripButtonZomIn_Click");
+					Ui.Click(form, "ToolStripButtonZoomIn_Click");
 					Assert.Null(Ui.Call(form, "GetMouseOverFace", 805, 130));
 					Assert.NotNull(Ui.Call(form, "GetMouseOverFace", 1205, 130));
 					Ui.Click(form, "ToolStripButtonZoomOut_Click");
