@@ -35,7 +35,7 @@ namespace SoundNovelLiner
 		/// Snapshot of the five rates taken before an edit; move calculations start from this copy
 		/// so repeated drag steps do not compound.
 		/// </summary>
-		int[] rate_backup = new int[5];
+		int[] rate_backup = new int[ProjectManager.PROJECT_EVENT_TOTAL];
 		#endregion
 		public EventControl(ArrayList labels, ComboBox[] tbl_combo, NumericUpDown[] tbl_updown, Panel graph_panel, EventHandler handler)
 		{
@@ -47,7 +47,7 @@ namespace SoundNovelLiner
 		}
 		/// <summary>
 		/// Picks a slot by cumulative rate over 0..99. With rates 50, 30, 20 a roll of 65 returns
-		/// 1. Returns -1 when the rates sum to less than the roll, e.g. all zero.
+		/// 1. Returns -1 when the rates sum to no more than the roll, e.g. all zero.
 		/// </summary>
 		public int SelectRateElement(int[] elements)
 		{
@@ -151,14 +151,14 @@ namespace SoundNovelLiner
 		/// </summary>
 		public int GetMouseOverRateElement(MouseEventArgs e)
 		{
-			int end = 4;
+			int end = ProjectManager.PROJECT_EVENT_TOTAL - 1;
 			for ( ; end >= 0; end-- )
 			{
 				if ( tbl_combo[end].SelectedIndex > 0 )
 					break;
 			}
 			int sum = 0;
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < ProjectManager.PROJECT_EVENT_TOTAL; i++)
 			{
 				if (tbl_combo[i].SelectedIndex != 0)
 				{
@@ -195,21 +195,21 @@ namespace SoundNovelLiner
 		/// </summary>
 		public int[] GetRateElementMovePosition(int select, int pos, bool is_drag)
 		{
-			int[] dst = new int[5];
+			int[] dst = new int[ProjectManager.PROJECT_EVENT_TOTAL];
 			bool move_all = true;
 			Array.Copy(rate_backup, 0, dst, 0, rate_backup.Length);
 
 			int sign = pos - rate_backup[select];
 			int diff;
-			// True when the rate grows, despite the name.
-			bool is_left = ( ( sign < 0 ) ? 0: 1 ) != 0;
+			// True when the rate grows or stays.
+			bool is_growing = sign >= 0;
 			int start = select;
 			// 右側に、変更されていいイベントは、一つでもあるか？
-			for ( int i= select + 1; i < 5; i++ )
+			for ( int i= select + 1; i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 			{
 				// 通常は、０でない比率のイベントを対象とし
 				// ドラッグの場合は、常に全対象
-				if (is_drag == false || is_left)
+				if (is_drag == false || is_growing)
 				{
 					if (rate_backup[i] <= 0)
 						continue;
@@ -228,7 +228,7 @@ namespace SoundNovelLiner
 			if (move_all)
 			{
 				// 全く対象がない場合は、移動可能な範囲を狭める
-				select = GetNearestRateElement(select, is_left);
+				select = GetNearestRateElement(select, is_growing);
 				if ( select <= -1 )
 					return dst;
 				dst[start] = pos;
@@ -249,7 +249,7 @@ namespace SoundNovelLiner
 				{
 					dst[i] = rate_backup[i];
 
-					if ( (i != start) && (is_drag == false) && is_left )
+					if ( (i != start) && (is_drag == false) && is_growing )
 					{
 						// ０でない値の検出
 						if ( rate_backup[i] == 0 )
@@ -271,7 +271,7 @@ namespace SoundNovelLiner
 					}
 				}
 				// 操作要素の右側に移動する場合は、右にロールバック
-				for ( int i = start + 1; move_all && i < 5; i++ )
+				for ( int i = start + 1; move_all && i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 				{
 					dst[i] = rate_backup[i];
 				}
@@ -281,11 +281,11 @@ namespace SoundNovelLiner
 			}
 
 			// 右方向にシュリンク
-			for ( int i = select + 1; i < 5; i++ )
+			for ( int i = select + 1; i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 			{
 				dst[i] = rate_backup[i];
 
-				if ( (i != start) && (is_drag == false) && is_left )
+				if ( (i != start) && (is_drag == false) && is_growing )
 				{
 					// ０でない値の検出
 					if ( rate_backup[i] == 0 )
@@ -314,7 +314,7 @@ namespace SoundNovelLiner
 			{
 				dst[i] = rate_backup[i];
 
-				if ( (i != start) && (is_drag == false) && is_left )
+				if ( (i != start) && (is_drag == false) && is_growing )
 				{
 					// ０でない値の検出
 					if ( rate_backup[i] == 0 )
@@ -340,12 +340,12 @@ namespace SoundNovelLiner
 		}
 		public void DisableComboBoxHandler(EventHandler handler)
 		{
-			for ( int i = 0; i < 5; i++ )
+			for ( int i = 0; i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 				tbl_combo[i].SelectedValueChanged -= handler;
 		}
 		public void EnableComboBoxHandler(EventHandler handler)
 		{
-			for ( int i = 0; i < 5; i++ )
+			for ( int i = 0; i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 				tbl_combo[i].SelectedValueChanged += handler;
 		}
 		public int[] GetRateIndices()
@@ -368,20 +368,20 @@ namespace SoundNovelLiner
 		{
 			// Handlers are detached while values are written so the changes do not trigger the
 			// rate-editing logic again.
-			for ( int i = 0; i < 5; i++ )
+			for ( int i = 0; i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 				tbl_updown[i].ValueChanged -= handler;
-			for ( int i = 0; i < 5; i++ )
+			for ( int i = 0; i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 			{
 				if ( Decimal.ToInt32(tbl_updown[i].Value) != values[i] )
 					tbl_updown[i].Value = (Decimal)values[i];
 			}
-			for ( int i = 0; i < 5; i++ )
+			for ( int i = 0; i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 				tbl_updown[i].ValueChanged += handler;
 			BackupRateElement();
 		}
 		public void BackupRateElement()
 		{
-			for ( int i = 0; i < 5; i++ )
+			for ( int i = 0; i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 				rate_backup[i] = Decimal.ToInt32(tbl_updown[i].Value);
 		}
 		/// <summary>
@@ -411,7 +411,7 @@ namespace SoundNovelLiner
 				}
 			}
 			// 右から見て、一番近いもの
-			for ( int i = index + 1; nearest < 0 && i < 5; i++ )
+			for ( int i = index + 1; nearest < 0 && i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 			{
 				if ( is_value )
 				{
@@ -433,7 +433,7 @@ namespace SoundNovelLiner
 		}
 		public void UpdateUpDownEnabled()
 		{
-			for ( int i = 0; i < 5; i++ )
+			for ( int i = 0; i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 				tbl_updown[i].Enabled = ( tbl_combo[i].SelectedIndex == 0 ) ? false: true;
 		}
 		/// <summary>
@@ -447,7 +447,7 @@ namespace SoundNovelLiner
 			// タグ付きのコンボボックスが更新された時に
 			// 自動で値を増減させるためのルーチン
 			int select = -1;
-			int[] dst = new int[5];
+			int[] dst = new int[ProjectManager.PROJECT_EVENT_TOTAL];
 			Array.Copy(rate_backup, 0, dst, 0, rate_backup.Length);
 
 			// コンボボックスで"-"を選択し、比率がゼロでない場合
@@ -486,7 +486,7 @@ namespace SoundNovelLiner
 		{
 			int x1 = 0, x2;
 			int total = 0;
-			for ( int i = 0; i < 5; i++ )
+			for ( int i = 0; i < ProjectManager.PROJECT_EVENT_TOTAL; i++ )
 			{
 				// Rates are percentages of the panel width; each bar starts where the previous one
 				// ended.

@@ -73,12 +73,12 @@ namespace SoundNovelLiner
 		/// <summary>
 		/// キャラクター標準状態アニメーション送り率
 		/// </summary>
-		int[] std_rs;
+		int[] stand_rates;
 
 		/// <summary>
 		/// キャラクター標準状態アニメーションインデックス
 		/// </summary>
-		int[] std_is;
+		int[] stand_indices;
 
 		/// <summary>
 		/// 正しく読み込めたかを示す
@@ -254,16 +254,16 @@ namespace SoundNovelLiner
 				ArrayList labels = project.GetCabinetLabelList(
 					ProjectManager.ProjectCharacterID.ONE);
 
-				std_is = project.GetCharacterStandMotionIndices(
+				stand_indices = project.GetCharacterStandMotionIndices(
 					ProjectManager.ProjectCharacterID.ONE);
 				
-				std_rs = project.GetCharacterStandMotionRates(
+				stand_rates = project.GetCharacterStandMotionRates(
 					ProjectManager.ProjectCharacterID.ONE);
 				
 				// event_control and the std arrays are only set when this condition holds.
 				// StageDraw checks the same condition before using them.
 				event_control = new EventControl(labels, null, null, null, null);
-				event_control.StartAnimation(std_rs, std_is);
+				event_control.StartAnimation(stand_rates, stand_indices);
 			}
 
 			// カメラ
@@ -392,7 +392,7 @@ namespace SoundNovelLiner
 			if(project.IsCharacterMotionEnabled(
 				ProjectManager.ProjectCharacterID.ONE, false))
 			{
-				event_control.UpdateStandAnimation(project, std_rs, std_is);
+				event_control.UpdateStandAnimation(project, stand_rates, stand_indices);
 			}
 
 			Size sz = ProjectManager.GetScreenModeSize(project.screen_mode.mode_id);

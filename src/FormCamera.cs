@@ -168,10 +168,10 @@ public class FormCamera : System.Windows.Forms.UserControl
         {
             ArrayList cabinet_label_list = project.GetCabinetLabelList(ProjectManager.ProjectCharacterID.ONE);
             // Kept in fields because StageDraw passes them to the stand animation on every tick.
-            std_is = project.GetCharacterStandMotionIndices(ProjectManager.ProjectCharacterID.ONE);
-            std_rs = project.GetCharacterStandMotionRates(ProjectManager.ProjectCharacterID.ONE);
+            stand_indices = project.GetCharacterStandMotionIndices(ProjectManager.ProjectCharacterID.ONE);
+            stand_rates = project.GetCharacterStandMotionRates(ProjectManager.ProjectCharacterID.ONE);
             event_control = new EventControl(cabinet_label_list, null, null, null, null);
-            event_control.StartAnimation(std_rs, std_is);
+            event_control.StartAnimation(stand_rates, stand_indices);
         }
         // Set last, so mouse drags and the renderer's draw flag stay off until the project reports
         // it is drawable.
@@ -186,14 +186,14 @@ public class FormCamera : System.Windows.Forms.UserControl
         PanelStage.Height = size.Height;
     }
 
-    int[]     std_rs;
-    int[]     std_is;
+    int[]     stand_rates;
+    int[]     stand_indices;
 
     void StageDraw()
     {
         if (project.IsCharacterMotionEnabled(ProjectManager.ProjectCharacterID.ONE, false))
         {
-            event_control.UpdateStandAnimation(project, std_rs, std_is);
+            event_control.UpdateStandAnimation(project, stand_rates, stand_indices);
         }
         Size size = ProjectManager.GetScreenModeSize(project.screen_mode.mode_id);
         // Centres the view in the stage. Height was set to the mode height, so y is 0 unless the
@@ -332,16 +332,16 @@ public class FormCamera : System.Windows.Forms.UserControl
             if ((System.Windows.Forms.Control.ModifierKeys & Keys.Shift) == Keys.Shift)
             {
                 // 0.1 units per pixel, so a 10-pixel drag moves 1 unit.
-                AddCameraPosY((float)diff_y * 0.1f);
+                AddCameraPosY(diff_y * 0.1f);
             }
             else if ((System.Windows.Forms.Control.ModifierKeys & Keys.Control) == Keys.Control)
             {
-                AddCameraPosZ((float)diff_y * 0.1f);
+                AddCameraPosZ(diff_y * 0.1f);
             }
             else
             {
                 // The sign is inverted: dragging 10 pixels right turns the character -1 degree.
-                AddCharacterRotY((float)diff_x * -0.1f);
+                AddCharacterRotY(diff_x * -0.1f);
             }
         }
     }

@@ -274,7 +274,7 @@ namespace SoundNovelLiner
             this.ListViewPicture.UseCompatibleStateImageBehavior = false;
             this.ListViewPicture.View = System.Windows.Forms.View.Details;
             this.ListViewPicture.Resize += new System.EventHandler(this.ListViewPicture_Resize);
-            this.ListViewPicture.SelectedIndexChanged += new System.EventHandler(this.ListBoxPicture_SelectedIndexChanged);
+            this.ListViewPicture.SelectedIndexChanged += new System.EventHandler(this.ListViewPicture_SelectedIndexChanged);
             // 
             // ColumnHeaderName
             // 
@@ -598,18 +598,18 @@ namespace SoundNovelLiner
 
         private ProjectManager project;
         private EventControl event_control;
-        private int[] std_rs;
-        private int[] std_is;
+        private int[] stand_rates;
+        private int[] stand_indices;
         private bool is_loaded;
 
         // コントロールの内容を最新状態にする
         private void UpdateControls()
         {
-            string project_folder = Path.GetFileName(project.setting.project_name);
+            string project_name = Path.GetFileName(project.setting.project_name);
             // The text boxes show paths checked against the project folder name, not the raw path
             // stored in the project.
-            TextBoxTitle.Text = Public.GetCheckedPath(project_folder, project.picture.title.picture_name);
-            TextBoxBg.Text = Public.GetCheckedPath(project_folder, project.picture.bg.picture_name);
+            TextBoxTitle.Text = Public.GetCheckedPath(project_name, project.picture.title.picture_name);
+            TextBoxBg.Text = Public.GetCheckedPath(project_name, project.picture.bg.picture_name);
 
             string list_old_text = "";
             if (ListViewPicture.SelectedItems.Count > 0)
@@ -655,9 +655,7 @@ namespace SoundNovelLiner
                 project.PlayerLoadPreview(size.Width, size.Height);
                 is_nocharacter = true;
                 
-                int count = 0;
-                int[] row2 = new int[1];
-                MXView.PlayerShowCabinetCollision(count, row2, 0, 0);
+                MXView.PlayerShowCabinetCollision((int)ProjectManager.ProjectCharacterID.ONE, new int[1], 0, 0);
                 MXView.SetPlayControlModeSkip(0, 0, 0);
                 MXView.SetScreenMode(-1);
                 MXView.SetPictureControl(0, 0, 0, false);
@@ -668,16 +666,16 @@ namespace SoundNovelLiner
                 project.InitializePreview(FormMain.self.Handle, project.screen_mode.mode_id);
             }
 
-            // std_is, std_rs and event_control are set only when this holds. StageDraw checks the
+            // stand_indices, stand_rates and event_control are set only when this holds. StageDraw checks the
             // same condition before using them, so the two checks must stay in step.
             if (project.IsCharacterMotionEnabled(ProjectManager.ProjectCharacterID.ONE, false))
             {
                 ArrayList labels = project.GetCabinetLabelList(ProjectManager.ProjectCharacterID.ONE);
 
-                std_is = project.GetCharacterStandMotionIndices(ProjectManager.ProjectCharacterID.ONE);
-                std_rs = project.GetCharacterStandMotionRates(ProjectManager.ProjectCharacterID.ONE);
+                stand_indices = project.GetCharacterStandMotionIndices(ProjectManager.ProjectCharacterID.ONE);
+                stand_rates = project.GetCharacterStandMotionRates(ProjectManager.ProjectCharacterID.ONE);
                 event_control = new EventControl(labels, null, null, null, null);
-                event_control.StartAnimation(std_rs, std_is);
+                event_control.StartAnimation(stand_rates, stand_indices);
             }
             
             camera.Initialize(project);
@@ -708,7 +706,7 @@ namespace SoundNovelLiner
             {
                 if (project.IsCharacterMotionEnabled(ProjectManager.ProjectCharacterID.ONE, false))
                 {
-                    event_control.UpdateStandAnimation(project, std_rs, std_is);
+                    event_control.UpdateStandAnimation(project, stand_rates, stand_indices);
                 }
                 Size size = ProjectManager.GetScreenModeSize(project.screen_mode.mode_id);
                 // Centres the screen-sized image in the panel by using half the size difference as
@@ -850,8 +848,8 @@ namespace SoundNovelLiner
                 for (; k < project.picture.pictures.Count; k++)
                 {
                     object nobj = project.picture.pictures[k];
-                    ProjectManager.ProjectPictureElem nexist_picture = (ProjectManager.ProjectPictureElem)nobj;
-                    if (picture_file == Path.GetFileName(nexist_picture.picture_name))
+                    ProjectManager.ProjectPictureElem exist_picture = (ProjectManager.ProjectPictureElem)nobj;
+                    if (picture_file == Path.GetFileName(exist_picture.picture_name))
                         break;
                 }
 
@@ -889,7 +887,7 @@ namespace SoundNovelLiner
             UpdateControls();
             // Called directly so the thumbnail and preview layers follow the selection that
             // UpdateControls rebuilt.
-            ListBoxPicture_SelectedIndexChanged(sender, e);
+            ListViewPicture_SelectedIndexChanged(sender, e);
             this.Cursor = Cursors.Arrow;
 
 			FormMain.LeaveModal();
@@ -955,11 +953,11 @@ namespace SoundNovelLiner
 
             this.Cursor = Cursors.WaitCursor;
             UpdateControls();
-            ListBoxPicture_SelectedIndexChanged(sender, e);
+            ListViewPicture_SelectedIndexChanged(sender, e);
             this.Cursor = Cursors.Arrow;
         }
 
-        private void ListBoxPicture_SelectedIndexChanged(object sender, EventArgs e)
+        private void ListViewPicture_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (ListViewPicture.SelectedItems.Count == 0)
             {

@@ -32,7 +32,7 @@ namespace SoundNovelLiner
         /// Rates and list indices of the standing animation, read once on Load and passed on every
         /// frame.
         /// </summary>
-        private int[] stand_elements;
+        private int[] stand_rates;
         private int[] stand_indices;
         private bool is_loaded;
         /// <summary>
@@ -365,17 +365,17 @@ namespace SoundNovelLiner
             // area named in Tag.
             this.UpdateControls(0, true);
             this.ComboBoxTarget.SelectedIndex = 0;
-            this.stand_elements = new int[]{0, 0, 0, 0, 0};
+            this.stand_rates = new int[]{0, 0, 0, 0, 0};
             this.stand_indices = new int[]{0, 0, 0, 0, 0};
             ProjectManager.ProjectCharacterElem character = project.character.characters[(int)ProjectManager.ProjectCharacterID.ONE];
-            for (int i = 0; i < this.stand_elements.Length; i++)
+            for (int i = 0; i < this.stand_rates.Length; i++)
             {
-                this.stand_elements[i] = character.stand_events[i].rate;
+                this.stand_rates[i] = character.stand_events[i].rate;
                 // label_id counts the "-" item as 0, so subtracting one gives a list index, where
                 // -1 means no animation.
                 this.stand_indices[i] = character.stand_events[i].label_id - 1;
             }
-            this.event_control.StartAnimation(stand_elements, stand_indices);
+            this.event_control.StartAnimation(stand_rates, stand_indices);
 
         }
 
@@ -386,7 +386,7 @@ namespace SoundNovelLiner
 
         private void StageDraw()
         {
-            this.event_control.UpdateStandAnimation(project, stand_elements, stand_indices);
+            this.event_control.UpdateStandAnimation(project, stand_rates, stand_indices);
             Size size = ProjectManager.GetScreenModeSize(project.screen_mode.mode_id);
 
             // The offset is half the size difference between the screen mode and the panel. A 640

@@ -112,7 +112,7 @@ namespace SoundNovelLiner.Tests
 
 				list.SelectedItems.Clear();
 				list.Items[2].Selected = true;
-				Ui.Click(page, "ListBoxPicture_SelectedIndexChanged");
+				Ui.Click(page, "ListViewPicture_SelectedIndexChanged");
 				Assert.Equal(10, Ui.Get<PictureBox>(page, "PictureBoxPicture").Image.Width);
 				Assert.Contains("layer 0: picture 5 p3 10x10 alpha 255", Ui.Shown());
 
