@@ -281,12 +281,12 @@ namespace SoundNovelLiner {
 				return false;
 			}
 
-			StringBuilder name = new StringBuilder( 32 );
-			int ret = mciSendString( "capability " + alias + " can play", name, name.Capacity, IntPtr.Zero );
+			StringBuilder s = new StringBuilder( 32 );
+			int ret = mciSendString( "capability " + alias + " can play", s, s.Capacity, IntPtr.Zero );
 			// 再生できないファイルのチェック
 			if ( ret != 0 ) {
 				return false;
-			} else if ( name.ToString() != "true" ) {
+			} else if ( s.ToString() != "true" ) {
 				// ファイルが再生出来ない
 				return false;
 			}

@@ -300,15 +300,15 @@ namespace SoundNovelLiner
             // Holds four areas, one per ComboBoxTarget item. The lists are new, so replacing an
             // entry here leaves the project's lists unchanged until OK copies them back. Cancel
             // discards them.
-            this.events = new ArrayList[4];
+            this.events = new ArrayList[(int)ProjectManager.ProjectEventParts.TOTAL];
             for (int i = 0; i < this.events.Length; i++)
             {
                 this.events[i] = new ArrayList();
-                ArrayList boxes = this.project.character.characters[this.character_id].events[i];
-                for (int j = 0; j < boxes.Count; j++)
+                ArrayList project_events = this.project.character.characters[this.character_id].events[i];
+                for (int j = 0; j < project_events.Count; j++)
                 {
-                    ProjectManager.ProjectCharacterEvent box_src = (ProjectManager.ProjectCharacterEvent)boxes[j];
-                    this.events[i].Add(box_src);
+                    ProjectManager.ProjectCharacterEvent evt = (ProjectManager.ProjectCharacterEvent)project_events[j];
+                    this.events[i].Add(evt);
                 }
             }
 
@@ -422,12 +422,12 @@ namespace SoundNovelLiner
                 if (i >= ComboBoxTarget.SelectedIndex)
                 {
                     int[] results = new int[collisions[i].bones.Length];
-                    int size = (int)collisions[i].size;
+                    int size = collisions[i].size;
 
                     for (int j = 0; j < results.Length; j++)
                     {
-                        int track_id = (int)collisions[i].bones[j];
-                        results[j] = MXView.CabinetStandardBoneToTrack(handle, track_id);
+                        int bone_id = (int)collisions[i].bones[j];
+                        results[j] = MXView.CabinetStandardBoneToTrack(handle, bone_id);
                     }
 
                     MXView.PlayerShowCabinetCollision((int)ProjectManager.ProjectCharacterID.ONE, results, results.Length, size);
@@ -489,7 +489,7 @@ namespace SoundNovelLiner
             this.RestoreControls(int.Parse(ComboBoxTarget.Tag.ToString()));
             for (int i = 0; i < this.events.Length; i++)
             {
-                ArrayList dest = (ArrayList)project.character.characters[(int)ProjectManager.ProjectCharacterID.ONE].events[i];
+                ArrayList dest = project.character.characters[(int)ProjectManager.ProjectCharacterID.ONE].events[i];
                 // Copies entry by entry into the project's lists. The counts match because the
                 // lists here were filled from them.
                 for (int j = 0; j < dest.Count; j++)
@@ -525,7 +525,7 @@ namespace SoundNovelLiner
             int index = int.Parse(control.Tag.ToString());
             // Tag holds the row. A row with no animation gets its sound combo disabled.
             tbl_sound[index].Enabled = (control.SelectedIndex == 0 ? false : true);
-            this.event_control.MotionComboBoxChanged((ComboBox)sender);
+            this.event_control.MotionComboBoxChanged(control);
             this.PanelGraphArea.Refresh();
         }
 
