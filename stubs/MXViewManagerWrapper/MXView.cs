@@ -1118,12 +1118,12 @@ namespace MXViewManagerWrapper
 				graphics.Clear(Color.White);
 				graphics.DrawRectangle(Pens.Gray, dst_x - src_x, dst_y - src_y, screen.Width - 1, screen.Height - 1);
 				float y = dst_y + 4;
-				float text_width = Math.Max(1, width - 8);
+				int text_width = Math.Max(1, width - 8);
 				foreach (string line in lines)
 				{
 					RectangleF area = new RectangleF(dst_x + 4, y, text_width, height);
 					graphics.DrawString(line, control.Font, Brushes.Black, area);
-					y += graphics.MeasureString(line, control.Font, (int)text_width).Height;
+					y += graphics.MeasureString(line, control.Font, text_width).Height;
 				}
 			}
 		}

@@ -106,7 +106,7 @@ static long Mp3Length( FILE *file ) {
 	static const int bitrates_v2[16] = { 0, 8, 16, 24, 32, 40, 48, 56, 64, 80, 96, 112, 128, 144, 160, 0 };
 	static const int rates[3] = { 44100, 48000, 32000 };
 	unsigned char *data;
-	long size, pos = 0, frames = 0, seen = 0;
+	long size, pos = 0, frames = 0;
 	int first_b1 = 0, first_rate_index = 0, rate = 0, samples = 0;
 
 	if ( fseek( file, 0, SEEK_END ) != 0 || ( size = ftell( file ) ) < 0 ) {
@@ -136,7 +136,7 @@ static long Mp3Length( FILE *file ) {
 			bitrate_index == 0 || bitrate_index == 15 || rate_index == 3 ) {
 			break;
 		}
-		if ( seen > 0 && ( ( h[1] & 0xFE ) != ( first_b1 & 0xFE ) || rate_index != first_rate_index ) ) {
+		if ( frames > 0 && ( ( h[1] & 0xFE ) != ( first_b1 & 0xFE ) || rate_index != first_rate_index ) ) {
 			break;
 		}
 		if ( version == 3 ) {
@@ -152,8 +152,7 @@ static long Mp3Length( FILE *file ) {
 		if ( pos + length > size ) {
 			break;
 		}
-		frames++;
-		if ( seen++ == 0 ) {
+		if ( frames++ == 0 ) {
 			first_b1 = h[1];
 			first_rate_index = rate_index;
 		}
